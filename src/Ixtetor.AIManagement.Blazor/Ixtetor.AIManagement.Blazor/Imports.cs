@@ -1,0 +1,11 @@
+global using Microsoft.AspNetCore.Authorization;
+global using Microsoft.AspNetCore.Components;
+global using Microsoft.AspNetCore.Components.Forms;
+global using Microsoft.AspNetCore.Components.Routing;
+global using Microsoft.AspNetCore.Components.Web;
+global using Blazorise;
+global using Blazorise.DataGrid;
+global using Microsoft.Extensions.Localization;
+global using Ixtetor.Vcp.AspNetCore.Components;
+global using Ixtetor.Vcp.BlazoriseUI.Components;
+global using Ixtetor.AIManagement.Localization;
