@@ -1,0 +1,5 @@
+namespace Ixtetor.AIManagement.Localization;
+
+public class AIManagementResource
+{
+}

@@ -1,0 +1,17 @@
+using Ixtetor.AIManagement.McpServers;
+using Ixtetor.Vcp.Modularity;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Ixtetor.AIManagement;
+
+[DependsOn(typeof(AIManagementApplicationContractsModule))]
+public class AIManagementApplicationModule : VcpModule
+{
+    public override void ConfigureServices(ServiceConfigurationContext context)
+    {
+        context.Services.AddSingleton<AIManagementStore>();
+        context.Services.AddSingleton<AIManagementApplicationMapper>();
+        context.Services.AddSingleton<McpServerClientFactory>();
+        context.Services.AddTransient<IMcpServerAppService, McpServerAppService>();
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for the Ixtetor.Vcp component base, written from the project's callers:
+// L reads the texts of LocalizationResource, ObjectMapper maps through the mappers of ObjectMapperContext.
+using Ixtetor.Vcp.AspNetCore.Components.Messages;
+using Ixtetor.Vcp.AspNetCore.Components.Notifications;
+using Ixtetor.Vcp.ObjectMapping;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Localization;
+
+namespace Ixtetor.Vcp.AspNetCore.Components;
+
+public abstract class VcpComponentBase : ComponentBase
+{
+    [Inject]
+    protected IServiceProvider ServiceProvider { get; set; } = default!;
+
+    [Inject]
+    protected IAuthorizationService AuthorizationService { get; set; } = default!;
+
+    [Inject]
+    protected IUiMessageService Message { get; set; } = default!;
+
+    [Inject]
+    protected IUiNotificationService Notify { get; set; } = default!;
+
+    [Inject]
+    protected NavigationManager NavigationManager { get; set; } = default!;
+
+    protected Type? LocalizationResource { get; set; }
+
+    protected Type? ObjectMapperContext { get; set; }
+
+    private IStringLocalizer? _localizer;
+
+    protected IStringLocalizer L => _localizer ??= ServiceProvider.GetRequiredService<IStringLocalizerFactory>()
+        .Create(LocalizationResource ?? typeof(object));
+
+    protected IObjectMapper ObjectMapper => ObjectMapperContext == null
+        ? ServiceProvider.GetRequiredService<IObjectMapper>()
+        : (IObjectMapper)ServiceProvider.GetRequiredService(typeof(IObjectMapper<>).MakeGenericType(ObjectMapperContext));
+
+    protected virtual async Task HandleErrorAsync(Exception exception)
+    {
+        await Message.Error(exception.Message);
+        await InvokeAsync(StateHasChanged);
+    }
+}
