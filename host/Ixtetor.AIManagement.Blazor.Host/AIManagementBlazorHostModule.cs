@@ -1,4 +1,6 @@
 using Ixtetor.AIManagement.Blazor;
+using Ixtetor.AIManagement.Localization;
+using Ixtetor.Vcp.Localization;
 using Ixtetor.Vcp.Modularity;
 
 namespace Ixtetor.AIManagement.Blazor.Host;
@@ -9,4 +11,11 @@ namespace Ixtetor.AIManagement.Blazor.Host;
 )]
 public class AIManagementBlazorHostModule : VcpModule
 {
+    public override void ConfigureServices(ServiceConfigurationContext context)
+    {
+        Configure<VcpLocalizationOptions>(options =>
+        {
+            options.DefaultResourceType = typeof(AIManagementResource);
+        });
+    }
 }

@@ -173,7 +173,6 @@ public class DataGrid<TItem> : BaseComponent
     private CancellationTokenSource? readCancellation;
 
     public IReadOnlyList<DataGridColumn<TItem>> Columns => columns;
-    public int CurrentPageNumber => page;
 
     public void AddColumn(DataGridColumn<TItem> column)
     {

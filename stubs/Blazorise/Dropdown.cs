@@ -9,7 +9,7 @@ public class Dropdown : BaseComponent
 {
     [Parameter] public bool EndAligned { get; set; }
 
-    public bool IsOpen { get; private set; }
+    internal bool IsOpen { get; private set; }
 
     internal Task Toggle()
     {

@@ -16,7 +16,7 @@ public class Tabs : BaseComponent
     private string? selected;
     private string? lastSelectedTabParameter;
 
-    public string? SelectedName => selected;
+    internal string? SelectedName => selected;
 
     protected override void OnParametersSet()
     {

@@ -68,6 +68,12 @@ public abstract class VcpCrudPageBase<TAppService, TGetOutputDto, TGetListOutput
     {
         await SetPermissionsAsync();
         await SetBreadcrumbItemsAsync();
+        await SetToolbarItemsAsync();
+    }
+
+    protected virtual ValueTask SetToolbarItemsAsync()
+    {
+        return ValueTask.CompletedTask;
     }
 
     protected virtual async Task SetPermissionsAsync()

@@ -10,6 +10,8 @@ namespace Ixtetor.Vcp.Localization;
 public class VcpLocalizationOptions
 {
     public LocalizationResourceDictionary Resources { get; } = new();
+
+    public Type? DefaultResourceType { get; set; }
 }
 
 public class LocalizationResourceDictionary : Dictionary<Type, LocalizationResource>

@@ -30,6 +30,7 @@ namespace Ixtetor.Vcp.AspNetCore.Components.Web.Theming
             context.Services.TryAddTransient(typeof(IStringLocalizer<>), typeof(StringLocalizer<>));
             context.Services.AddTransient<IMenuManager, MenuManager>();
             context.Services.AddOptions<VcpRouterOptions>();
+            context.Services.AddTransient(typeof(Ixtetor.Vcp.AspNetCore.Components.Web.VcpBlazorMessageLocalizerHelper<>));
             context.Services.AddScoped<IUiMessageService, UiMessageService>();
             context.Services.AddScoped<IUiNotificationService, UiNotificationService>();
             Configure<VcpLocalizationOptions>(options =>

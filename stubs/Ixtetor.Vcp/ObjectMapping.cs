@@ -57,6 +57,10 @@ namespace Ixtetor.Vcp.Mapperly
 
     public class VcpMapperlyModule : VcpModule
     {
+        public override void ConfigureServices(ServiceConfigurationContext context)
+        {
+            context.Services.AddTransient<IObjectMapper, MapperlyObjectMapper<object>>();
+        }
     }
 
     public static class VcpMapperlyServiceCollectionExtensions

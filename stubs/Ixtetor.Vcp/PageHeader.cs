@@ -96,7 +96,7 @@ namespace Ixtetor.Vcp.AspNetCore.Components.Web.Theming.Layout
             {
                 builder.OpenComponent<Blazorise.Button>(16);
                 builder.AddComponentParameter(17, "Color", Blazorise.Color.Primary);
-                builder.AddComponentParameter(18, "Clicked", EventCallback.Factory.Create(this, item.Clicked));
+                builder.AddComponentParameter(18, "Clicked", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, item.Clicked));
                 builder.AddAttribute(19, "ChildContent", (RenderFragment)(content =>
                 {
                     if (item.Icon != null)

@@ -2,11 +2,13 @@
 // L reads the texts of LocalizationResource, ObjectMapper maps through the mappers of ObjectMapperContext.
 using Ixtetor.Vcp.AspNetCore.Components.Messages;
 using Ixtetor.Vcp.AspNetCore.Components.Notifications;
+using Ixtetor.Vcp.Localization;
 using Ixtetor.Vcp.ObjectMapping;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
+using Microsoft.Extensions.Options;
 
 namespace Ixtetor.Vcp.AspNetCore.Components;
 
@@ -34,7 +36,7 @@ public abstract class VcpComponentBase : ComponentBase
     private IStringLocalizer? _localizer;
 
     protected IStringLocalizer L => _localizer ??= ServiceProvider.GetRequiredService<IStringLocalizerFactory>()
-        .Create(LocalizationResource ?? typeof(object));
+        .Create(LocalizationResource ?? ServiceProvider.GetRequiredService<IOptions<VcpLocalizationOptions>>().Value.DefaultResourceType ?? typeof(object));
 
     protected IObjectMapper ObjectMapper => ObjectMapperContext == null
         ? ServiceProvider.GetRequiredService<IObjectMapper>()

@@ -203,7 +203,7 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         {
             builder.OpenComponent<TabPanel>(232);
             builder.AddComponentParameter(233, "Name", "StdioConfiguration");
-            builder.AddAttribute(234, "ChildContent", (RenderFragment)BuildStdioConfigurationFields);
+            builder.AddAttribute(234, "ChildContent", (RenderFragment)RenderCreateStdioSettings);
             builder.CloseComponent();
         }
         else
@@ -228,26 +228,26 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(175);
-        builder.AddAttribute(176, "ChildContent", (RenderFragment)BuildDisplayNameFieldContent);
+        builder.AddAttribute(176, "ChildContent", (RenderFragment)RenderCreateDisplayNameField);
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(186);
-        builder.AddAttribute(187, "ChildContent", (RenderFragment)BuildDescriptionFieldContent);
+        builder.AddAttribute(187, "ChildContent", (RenderFragment)RenderCreateDescriptionField);
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(198);
-        builder.AddAttribute(199, "ChildContent", (RenderFragment)BuildTransportTypeFieldContent);
+        builder.AddAttribute(199, "ChildContent", (RenderFragment)RenderCreateTransportTypeField);
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(224);
-        builder.AddAttribute(225, "ChildContent", (RenderFragment)BuildIsActiveFieldContent);
+        builder.AddAttribute(225, "ChildContent", (RenderFragment)RenderCreateIsActiveField);
         builder.CloseComponent();
     }
 
     private void BuildNameField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(161);
-        builder.AddAttribute(162, "ChildContent", (RenderFragment)BuildNameFieldContent);
+        builder.AddAttribute(162, "ChildContent", (RenderFragment)RenderCreateNameField);
         builder.CloseComponent();
     }
 }

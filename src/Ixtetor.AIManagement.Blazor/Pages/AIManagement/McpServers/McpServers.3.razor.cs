@@ -9,8 +9,6 @@ using Ixtetor.Vcp.BlazoriseUI;
 
 namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.McpServers;
 
-[Authorize("AIManagement.McpServers")]
-[Route("/ai-management/mcp-servers")]
 public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServerDetailDto, McpServerDto, System.Guid, McpServerGetListInput, McpServerCreateInput, McpServerUpdateInput>
 {
     private void RenderCreateNameField(RenderTreeBuilder builder)

@@ -119,7 +119,7 @@ public partial class McpServers : VcpCrudPageBase
 
     protected override string GetDeleteConfirmationMessage(McpServerDto entity)
     {
-        return L["AreYouSureYouWantToDeleteThisMcpServer"];
+        return L["AreYouSureYouWantToDeleteThisMcpServer", entity.Name];
     }
 
     protected virtual string GetTransportTypeDisplayName(McpServerTransportType transportType)

@@ -1,0 +1,47 @@
+using Bunit;
+using Ixtetor.Vcp.BlazoriseUI.Components;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Ixtetor.AIManagement.Tests;
+
+// Renders the module's pages with the host's services, beside the host layout's message and notification alerts.
+public abstract class PageTestBase : BunitContext
+{
+    protected IRenderedComponent<UiMessageAlert> Messages { get; }
+    protected IRenderedComponent<UiNotificationAlert> Notifications { get; }
+
+    protected PageTestBase(params string[] deniedPermissions)
+    {
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        HostContext.AddHostServices(Services, deniedPermissions);
+        Messages = Render<UiMessageAlert>();
+        Notifications = Render<UiNotificationAlert>();
+    }
+
+    protected T Service<T>() where T : notnull => Services.GetRequiredService<T>();
+
+    protected void Confirm()
+    {
+        Messages.WaitForElement(".ui-message-confirm");
+        Messages.Find(".ui-message-confirm").Click();
+    }
+
+
+    /// <summary>The repository's root, where the stand-in programs are built.</summary>
+    public static string RepositoryRoot
+    {
+        get
+        {
+            var directory = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(directory.FullName, "Ixtetor.AIManagement.sln")))
+            {
+                directory = directory.Parent!;
+            }
+
+            return directory.FullName;
+        }
+    }
+
+    public static string StandInPath(string name) => Path.Combine(RepositoryRoot, "stubs", name, "bin", "Debug", "net10.0", name + ".dll");
+}
