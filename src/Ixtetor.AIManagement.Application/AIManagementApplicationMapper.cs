@@ -1,9 +1,10 @@
 using Ixtetor.AIManagement.McpServers;
+using Ixtetor.AIManagement.Workspaces;
 using Riok.Mapperly.Abstractions;
 
 namespace Ixtetor.AIManagement;
 
-[Mapper]
+[Mapper(UseDeepCloning = true)]
 public partial class AIManagementApplicationMapper
 {
     public partial McpServerDetailDto ToDetail(McpServerCreateInput input);
@@ -13,4 +14,25 @@ public partial class AIManagementApplicationMapper
     public partial McpServerDetailDto Copy(McpServerDetailDto source);
 
     public partial McpServerDto ToDto(McpServerDetailDto source);
+
+    public partial WorkspaceDetailDto ToDetail(WorkspaceCreateInput input);
+
+    public partial void Update(WorkspaceUpdateInput input, WorkspaceDetailDto target);
+
+    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.Id))]
+    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.Name))]
+    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.Description))]
+    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.IsActive))]
+    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.IsSystem))]
+    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.ApplicationName))]
+    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.OverrideSystemConfiguration))]
+    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.CreationTime))]
+    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.Rules))]
+    public partial void ApplyProviderSettings(WorkspaceCreateInput settings, WorkspaceDetailDto target);
+
+    public partial WorkspaceDetailDto Copy(WorkspaceDetailDto source);
+
+    public partial WorkspaceDto ToDto(WorkspaceDetailDto source);
+
+    public partial WorkspaceMcpServerDto Copy(WorkspaceMcpServerDto source);
 }

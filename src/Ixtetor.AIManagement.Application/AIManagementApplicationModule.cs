@@ -1,4 +1,5 @@
 using Ixtetor.AIManagement.McpServers;
+using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.Modularity;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -13,5 +14,7 @@ public class AIManagementApplicationModule : VcpModule
         context.Services.AddSingleton<AIManagementApplicationMapper>();
         context.Services.AddSingleton<McpServerClientFactory>();
         context.Services.AddTransient<IMcpServerAppService, McpServerAppService>();
+        context.Services.AddOptions<SystemWorkspaceOptions>().BindConfiguration("AIManagement");
+        context.Services.AddTransient<IWorkspaceAppService, WorkspaceAppService>();
     }
 }

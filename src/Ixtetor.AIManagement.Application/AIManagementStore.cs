@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using Ixtetor.AIManagement.McpServers;
+using Ixtetor.AIManagement.Workspaces;
 
 namespace Ixtetor.AIManagement;
 
@@ -9,4 +10,9 @@ namespace Ixtetor.AIManagement;
 public class AIManagementStore
 {
     public ConcurrentDictionary<Guid, McpServerDetailDto> McpServers { get; } = new();
+
+    public ConcurrentDictionary<Guid, WorkspaceDetailDto> Workspaces { get; } = new();
+
+    /// <summary>The MCP server connections of the workspaces, by connection id.</summary>
+    public ConcurrentDictionary<Guid, WorkspaceMcpServerDto> WorkspaceMcpServers { get; } = new();
 }

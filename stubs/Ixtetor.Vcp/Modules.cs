@@ -29,6 +29,7 @@ namespace Ixtetor.Vcp.AspNetCore.Components.Web.Theming
             context.Services.Replace(ServiceDescriptor.Singleton<IStringLocalizerFactory, VcpStringLocalizerFactory>());
             context.Services.TryAddTransient(typeof(IStringLocalizer<>), typeof(StringLocalizer<>));
             context.Services.AddTransient<IMenuManager, MenuManager>();
+            context.Services.AddSingleton<IApplicationInfoAccessor, ApplicationInfoAccessor>();
             context.Services.AddOptions<VcpRouterOptions>();
             context.Services.AddTransient(typeof(Ixtetor.Vcp.AspNetCore.Components.Web.VcpBlazorMessageLocalizerHelper<>));
             context.Services.AddScoped<IUiMessageService, UiMessageService>();

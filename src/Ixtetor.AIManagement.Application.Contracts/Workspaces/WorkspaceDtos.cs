@@ -19,7 +19,7 @@ public class WorkspaceDetailDto : WorkspaceDto
     public string? ModelName { get; set; }
     public string? ApiKey { get; set; }
     public string? ApiBaseUrl { get; set; }
-    public double? Temperature { get; set; }
+    public float? Temperature { get; set; }
     public string? SystemPrompt { get; set; }
     public string? EmbedderProvider { get; set; }
     public string? EmbedderModelName { get; set; }
@@ -52,7 +52,7 @@ public class WorkspaceCreateInput
     public string? ModelName { get; set; }
     public string? ApiKey { get; set; }
     public string? ApiBaseUrl { get; set; }
-    public double? Temperature { get; set; }
+    public float? Temperature { get; set; }
     public string? SystemPrompt { get; set; }
     public string? EmbedderProvider { get; set; }
     public string? EmbedderModelName { get; set; }
