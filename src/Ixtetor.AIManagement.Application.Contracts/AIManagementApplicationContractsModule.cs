@@ -1,5 +1,7 @@
 using Ixtetor.AIManagement.Localization;
+using Ixtetor.AIManagement.Permissions;
 using Ixtetor.Vcp.Localization;
+using Ixtetor.Vcp.PermissionManagement;
 using Ixtetor.Vcp.Modularity;
 
 namespace Ixtetor.AIManagement;
@@ -13,6 +15,16 @@ public class AIManagementApplicationContractsModule : VcpModule
             options.Resources
                 .Add<AIManagementResource>("en")
                 .AddVirtualJson("/Localization/AIManagement");
+        });
+        Configure<ResourcePermissionOptions>(options =>
+        {
+            options.Permissions["Ixtetor.AIManagement.Workspaces.Workspace"] =
+            [
+                AIManagementPermissions.Workspaces.Update,
+                AIManagementPermissions.Workspaces.Delete,
+                AIManagementPermissions.Playground.Default,
+                AIManagementPermissions.DataSources.Default
+            ];
         });
     }
 }

@@ -49,6 +49,7 @@ namespace Ixtetor.Vcp.PermissionManagement.Blazor
         public override void ConfigureServices(ServiceConfigurationContext context)
         {
             context.Services.AddVcpAuthorization();
+            context.Services.AddSingleton<Ixtetor.Vcp.PermissionManagement.ResourcePermissionStore>();
         }
     }
 }

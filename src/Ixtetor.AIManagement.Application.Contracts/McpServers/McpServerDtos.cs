@@ -10,6 +10,7 @@ public class McpServerDto : CreationAuditedEntityDto<Guid>
     public string? Description { get; set; }
     public McpServerTransportType TransportType { get; set; }
     public bool IsActive { get; set; }
+    public string? Endpoint { get; set; }
 }
 
 public class McpServerDetailDto : McpServerDto
@@ -18,7 +19,6 @@ public class McpServerDetailDto : McpServerDto
     public string? Arguments { get; set; }
     public string? WorkingDirectory { get; set; }
     public string? EnvironmentVariables { get; set; }
-    public string? Endpoint { get; set; }
     public string? Headers { get; set; }
     public McpServerAuthType AuthType { get; set; }
     public string? ApiKey { get; set; }

@@ -132,6 +132,10 @@ public partial class Workspaces : VcpCrudPageBase<
                                 tabBuilder.AddContent(611, (string)L["VectorStore"]);
                             }));
                             itemsBuilder.CloseComponent();
+                            itemsBuilder.OpenComponent<Tab>(611);
+                            itemsBuilder.AddAttribute(611, "Name", "IsolationRuleSet");
+                            itemsBuilder.AddAttribute(611, "ChildContent", (RenderFragment)(tabBuilder => tabBuilder.AddContent(611, (string)L["IsolationRuleSet"])));
+                            itemsBuilder.CloseComponent();
                         }));
                         validationsBuilder.AddAttribute(612, "Content", (RenderFragment)(panelsBuilder =>
                         {
@@ -141,15 +145,19 @@ public partial class Workspaces : VcpCrudPageBase<
                             panelsBuilder.CloseComponent();
                             panelsBuilder.OpenComponent<TabPanel>(658);
                             panelsBuilder.AddAttribute(659, "Name", "AIProvider");
-                            panelsBuilder.AddAttribute(660, "ChildContent", (RenderFragment)BuildEditAIProviderTabPanel);
+                            panelsBuilder.AddAttribute(660, "ChildContent", (RenderFragment)RenderProviderSettings);
                             panelsBuilder.CloseComponent();
                             panelsBuilder.OpenComponent<TabPanel>(825);
                             panelsBuilder.AddAttribute(826, "Name", "Embedder");
-                            panelsBuilder.AddAttribute(827, "ChildContent", (RenderFragment)BuildEditEmbedderTabPanel);
+                            panelsBuilder.AddAttribute(827, "ChildContent", (RenderFragment)RenderEmbedderSettings);
                             panelsBuilder.CloseComponent();
                             panelsBuilder.OpenComponent<TabPanel>(935);
                             panelsBuilder.AddAttribute(936, "Name", "VectorStore");
                             panelsBuilder.AddAttribute(937, "ChildContent", (RenderFragment)BuildEditVectorStoreTabPanel);
+                            panelsBuilder.CloseComponent();
+                            panelsBuilder.OpenComponent<TabPanel>(996);
+                            panelsBuilder.AddAttribute(996, "Name", "IsolationRuleSet");
+                            panelsBuilder.AddAttribute(996, "ChildContent", RenderIsolationRuleSetTab());
                             panelsBuilder.CloseComponent();
                         }));
                         validationsBuilder.CloseComponent();
@@ -183,7 +191,7 @@ public partial class Workspaces : VcpCrudPageBase<
         builder.AddAttribute(635, "ChildContent", (RenderFragment)BuildEditDescriptionValidation);
         builder.CloseComponent();
         builder.OpenComponent<Field>(649);
-        builder.AddAttribute(650, "ChildContent", (RenderFragment)BuildEditIsActiveField);
+        builder.AddAttribute(650, "ChildContent", (RenderFragment)RenderIsActiveCheck);
         builder.CloseComponent();
     }
 
@@ -232,11 +240,11 @@ public partial class Workspaces : VcpCrudPageBase<
     private void BuildEditDescriptionField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<FieldLabel>(638);
-        builder.AddAttribute(639, "ChildContent", (RenderFragment)BuildEditDescriptionLabel);
+        builder.AddAttribute(639, "ChildContent", (RenderFragment)RenderDescriptionLabel);
         builder.CloseComponent();
         builder.OpenComponent<TextInput>(642);
         builder.AddAttribute(643, "Value", EditingEntity.Description);
-        builder.AddAttribute(644, "ValueChanged", EventCallback.Factory.Create<string>(this, SetEditDescription));
+        builder.AddAttribute(644, "ValueChanged", EventCallback.Factory.Create<string>(this, SetDescription));
         builder.AddAttribute(645, "ValueExpression", (Expression<Func<string>>)(() => EditingEntity.Description));
         builder.AddAttribute(646, "Feedback", (RenderFragment)(feedbackBuilder =>
         {

@@ -84,7 +84,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
             builder.AddMarkupContent(742, "\r\n                                ");
             builder.OpenComponent<Validation>(743);
             builder.AddComponentParameter(744, "MessageLocalizer", messageLocalizer);
-            builder.AddAttribute(745, "ChildContent", (RenderFragment)RenderProviderOptionsValidation);
+            builder.AddAttribute(745, "ChildContent", (RenderFragment)BuildApiKeyField);
             builder.CloseComponent();
 
             builder.AddMarkupContent(787, "\r\n                                ");
@@ -94,13 +94,13 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
             builder.AddMarkupContent(789, "\r\n                                ");
             builder.OpenComponent<Validation>(790);
             builder.AddComponentParameter(791, "MessageLocalizer", messageLocalizer);
-            builder.AddAttribute(792, "ChildContent", (RenderFragment)RenderModelOptionsValidation);
+            builder.AddAttribute(792, "ChildContent", (RenderFragment)BuildTemperatureField);
             builder.CloseComponent();
 
             builder.AddMarkupContent(807, "\r\n                                ");
             builder.OpenComponent<Validation>(808);
             builder.AddComponentParameter(809, "MessageLocalizer", messageLocalizer);
-            builder.AddAttribute(810, "ChildContent", (RenderFragment)RenderExtraOptionsValidation);
+            builder.AddAttribute(810, "ChildContent", (RenderFragment)BuildGenerationOptionField);
             builder.CloseComponent();
         }
 
@@ -227,7 +227,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
         private void RenderModelField(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(727);
-            builder.AddAttribute(728, "ChildContent", (RenderFragment)RenderModelFieldContent);
+            builder.AddAttribute(728, "ChildContent", (RenderFragment)BuildModelNameFieldContent);
             builder.CloseComponent();
         }
     }

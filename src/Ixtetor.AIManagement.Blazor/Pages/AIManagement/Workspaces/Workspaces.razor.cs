@@ -14,12 +14,8 @@ using Microsoft.AspNetCore.Authorization;
 
 namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
 {
-    [Authorize("AIManagement.Workspaces")]
-    [Route("/ai-management/workspaces")]
     public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, WorkspaceDetailDto, WorkspaceDto, Guid, WorkspaceGetListInput, WorkspaceCreateInput, WorkspaceUpdateInput>
     {
-        protected bool ShowCreateApiKeyPassword { get; set; }
-
         private void RenderCreateApiBaseUrlField(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(264);
@@ -183,7 +179,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
         private void RenderCreateAdditionalField(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(343);
-            builder.AddAttribute(344, "ChildContent", new RenderFragment(RenderCreateAdditionalFieldContent));
+            builder.AddAttribute(344, "ChildContent", new RenderFragment(RenderNewTemperatureFieldContent));
             builder.CloseComponent();
         }
     }

@@ -66,18 +66,6 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
             }
         }
 
-        private async Task LoadWorkspaceMcpServersAsync()
-        {
-            try
-            {
-                WorkspaceMcpServers = await AppService.GetMcpServerConnectionsAsync(McpServerConnectionWorkspaceId);
-            }
-            catch (Exception ex)
-            {
-                await HandleErrorAsync(ex);
-            }
-        }
-
         private async Task UpdateMcpServerConnection(WorkspaceMcpServerDto mcpServerConnection)
         {
             try

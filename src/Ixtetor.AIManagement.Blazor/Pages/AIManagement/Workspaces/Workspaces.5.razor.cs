@@ -18,7 +18,6 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces;
 /// Provides CRUD and dynamic provider configuration.
 /// </summary>
 [Authorize("AIManagement.Workspaces")]
-[Route("/ai-management/workspaces")]
 public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, WorkspaceDetailDto, WorkspaceDto, Guid, WorkspaceGetListInput, WorkspaceCreateInput, WorkspaceUpdateInput>
 {
     /// <summary>
@@ -129,18 +128,6 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
     /// Gets or sets the name of the workspace being connected to an MCP Server.
     /// </summary>
     protected string McpServerConnectionWorkspaceName { get; set; } = string.Empty;
-
-    /// <summary>
-    /// Initializes the page asynchronously, loading initial data and checking permissions.
-    /// </summary>
-    protected override async Task OnInitializedAsync()
-    {
-        SetApplicationName();
-        HasPlaygroundPermission = await AuthorizationService.IsGrantedAsync(AIManagementPermissions.Playground.Default);
-        HasManagePermissionsPermission = await AuthorizationService.IsGrantedAsync(AIManagementPermissions.Workspaces.ManagePermissions);
-        HasDataSourcesPermission = await AuthorizationService.IsGrantedAsync(AIManagementPermissions.DataSources.Default);
-        await base.OnInitializedAsync();
-    }
 
     /// <summary>
     /// Sets the application name from the ApplicationInfoAccessor.

@@ -4,6 +4,7 @@ using Blazorise.DataGrid;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Ixtetor.AIManagement.McpServers;
+using Ixtetor.AIManagement.Permissions;
 using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.BlazoriseUI;
 using Ixtetor.Vcp.BlazoriseUI.Components;

@@ -9,12 +9,10 @@ using Blazorise;
 using Blazorise.DataGrid;
 using Ixtetor.Vcp.BlazoriseUI;
 using Ixtetor.Vcp.AspNetCore.Components.Web.Theming;
-using Ixtetor.Vcp.Ddd.Application.Dtos;
 using Ixtetor.Vcp.UI.Navigation;
 using Ixtetor.Vcp.Localization;
 using Ixtetor.Vcp.Authorization;
 using Ixtetor.AIManagement;
-using Ixtetor.AIManagement.Blazor.Menus;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 
@@ -184,7 +182,7 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
     private void BuildGenerationOptionField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(811);
-        builder.AddAttribute(812, "ChildContent", (RenderFragment)BuildGenerationOptionFieldContent);
+        builder.AddAttribute(812, "ChildContent", (RenderFragment)RenderSystemPromptField);
         builder.CloseComponent();
     }
 }
