@@ -1,6 +1,8 @@
 using Ixtetor.AIManagement.Localization;
+using Ixtetor.AIManagement.WorkspaceDataSources;
 using Ixtetor.Vcp.Localization;
 using Ixtetor.Vcp.Modularity;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace Ixtetor.AIManagement;
 
@@ -14,5 +16,6 @@ public class AIManagementApplicationContractsModule : VcpModule
                 .Add<AIManagementResource>("en")
                 .AddVirtualJson("/Localization/AIManagement");
         });
+        context.Services.AddOptions<WorkspaceDataSourceOptions>();
     }
 }

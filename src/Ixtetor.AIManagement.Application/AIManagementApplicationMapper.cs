@@ -1,4 +1,5 @@
 using Ixtetor.AIManagement.McpServers;
+using Ixtetor.AIManagement.WorkspaceDataSources;
 using Ixtetor.AIManagement.Workspaces;
 using Riok.Mapperly.Abstractions;
 
@@ -35,4 +36,6 @@ public partial class AIManagementApplicationMapper
     public partial WorkspaceDto ToDto(WorkspaceDetailDto source);
 
     public partial WorkspaceMcpServerDto Copy(WorkspaceMcpServerDto source);
+
+    public partial WorkspaceDataSourceDto Copy(WorkspaceDataSourceDto source);
 }

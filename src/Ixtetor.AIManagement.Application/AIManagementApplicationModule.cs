@@ -1,4 +1,5 @@
 using Ixtetor.AIManagement.McpServers;
+using Ixtetor.AIManagement.WorkspaceDataSources;
 using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.Modularity;
 using Microsoft.Extensions.DependencyInjection;
@@ -16,5 +17,7 @@ public class AIManagementApplicationModule : VcpModule
         context.Services.AddTransient<IMcpServerAppService, McpServerAppService>();
         context.Services.AddOptions<SystemWorkspaceOptions>().BindConfiguration("AIManagement");
         context.Services.AddTransient<IWorkspaceAppService, WorkspaceAppService>();
+        context.Services.AddSingleton<WorkspaceVectorStore>();
+        context.Services.AddTransient<IWorkspaceDataSourceAppService, WorkspaceDataSourceAppService>();
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using Ixtetor.AIManagement.McpServers;
+using Ixtetor.AIManagement.WorkspaceDataSources;
 using Ixtetor.AIManagement.Workspaces;
 
 namespace Ixtetor.AIManagement;
@@ -15,4 +16,9 @@ public class AIManagementStore
 
     /// <summary>The MCP server connections of the workspaces, by connection id.</summary>
     public ConcurrentDictionary<Guid, WorkspaceMcpServerDto> WorkspaceMcpServers { get; } = new();
+
+    /// <summary>The workspaces' uploaded files, and their bytes, by data source id.</summary>
+    public ConcurrentDictionary<Guid, WorkspaceDataSourceDto> WorkspaceDataSources { get; } = new();
+
+    public ConcurrentDictionary<Guid, byte[]> WorkspaceDataSourceContents { get; } = new();
 }
