@@ -1,8 +1,10 @@
 using Ixtetor.AIManagement.Localization;
 using Ixtetor.AIManagement.Permissions;
+using Ixtetor.AIManagement.WorkspaceDataSources;
 using Ixtetor.Vcp.Localization;
 using Ixtetor.Vcp.PermissionManagement;
 using Ixtetor.Vcp.Modularity;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace Ixtetor.AIManagement;
 
@@ -26,5 +28,6 @@ public class AIManagementApplicationContractsModule : VcpModule
                 AIManagementPermissions.DataSources.Default
             ];
         });
+        context.Services.AddOptions<WorkspaceDataSourceOptions>();
     }
 }
