@@ -188,9 +188,8 @@ public class WorkspaceAppService : IWorkspaceAppService
 
     private WorkspaceMcpServerDto ToConnectionDto(WorkspaceMcpServerDto connection)
     {
-        var dto = Mapper.Copy(connection);
-        dto.McpServer = Mapper.ToDto(Store.McpServers[connection.McpServerId]);
-        return dto;
+        connection.McpServer = Mapper.ToDto(Store.McpServers[connection.McpServerId]);
+        return Mapper.Copy(connection);
     }
 
     private void CheckNameIsFree(string name, Guid? id)

@@ -214,6 +214,7 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
             await GetProvidersAsync(string.Empty);
             await GetEmbedderProvidersAsync();
             await GetVectorStoreProvidersAsync();
+            await GetDataSourceTagsAsync();
 
             await InvokeAsync(async () =>
             {

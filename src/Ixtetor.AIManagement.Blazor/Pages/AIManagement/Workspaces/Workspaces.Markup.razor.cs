@@ -7,6 +7,7 @@ using Blazorise;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using Ixtetor.AIManagement.WorkspaceDataSources;
 using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.BlazoriseUI;
 
@@ -15,6 +16,9 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces;
 // The builders and members that the other pieces and the markup call but no piece holds.
 public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, WorkspaceDetailDto, WorkspaceDto, Guid, WorkspaceGetListInput, WorkspaceCreateInput, WorkspaceUpdateInput>
 {
+    [Inject]
+    protected IWorkspaceDataSourceAppService WorkspaceDataSourceAppService { get; set; } = default!;
+
     protected Dictionary<int, List<string>> SelectedTags { get; set; } = new();
     protected List<string> DataSourceTags { get; set; } = new();
     protected string RulesAddedText => $"{EditingEntity.Rules.Count} {L["Rules"]}";
@@ -368,6 +372,14 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
     }
 
     #region Isolation rules
+
+    /// <summary>Loads the names of the edited workspace's data sources, the tags a rule can select.</summary>
+    protected virtual async Task GetDataSourceTagsAsync()
+    {
+        var dataSources = await WorkspaceDataSourceAppService.GetListByWorkspaceIdAsync(EditingEntityId, new WorkspaceDataSourceGetListInput { MaxResultCount = 1000 });
+        DataSourceTags = dataSources.Items.Select(x => x.FileName).Distinct().ToList();
+        SelectedTags = EditingEntity.Rules.Select((rule, i) => (rule, i)).ToDictionary(x => x.i, x => x.rule.DataSourceName.ToList());
+    }
 
     protected virtual void AddRule()
     {
