@@ -7,6 +7,7 @@ using Ixtetor.Vcp.Authorization;
 using Ixtetor.Vcp.Localization;
 using Ixtetor.Vcp.Modularity;
 using Ixtetor.Vcp.UI.Navigation;
+using Ixtetor.Vcp.Users;
 using Localization.Resources.VcpUi;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
@@ -34,6 +35,8 @@ namespace Ixtetor.Vcp.AspNetCore.Components.Web.Theming
             context.Services.AddTransient(typeof(Ixtetor.Vcp.AspNetCore.Components.Web.VcpBlazorMessageLocalizerHelper<>));
             context.Services.AddScoped<IUiMessageService, UiMessageService>();
             context.Services.AddScoped<IUiNotificationService, UiNotificationService>();
+            context.Services.AddScoped<ILocalStorageService, LocalStorageService>();
+            context.Services.AddScoped<ICurrentUser, CurrentUser>();
             Configure<VcpLocalizationOptions>(options =>
             {
                 options.Resources.Add<VcpUiResource>("en").AddVirtualJson("/Localization/VcpUi");

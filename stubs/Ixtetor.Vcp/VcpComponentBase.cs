@@ -4,6 +4,7 @@ using Ixtetor.Vcp.AspNetCore.Components.Messages;
 using Ixtetor.Vcp.AspNetCore.Components.Notifications;
 using Ixtetor.Vcp.Localization;
 using Ixtetor.Vcp.ObjectMapping;
+using Ixtetor.Vcp.Users;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
@@ -28,6 +29,9 @@ public abstract class VcpComponentBase : ComponentBase
 
     [Inject]
     protected NavigationManager NavigationManager { get; set; } = default!;
+
+    [Inject]
+    protected ICurrentUser CurrentUser { get; set; } = default!;
 
     protected Type? LocalizationResource { get; set; }
 
