@@ -34,5 +34,7 @@ public partial class AIManagementApplicationMapper
 
     public partial WorkspaceDto ToDto(WorkspaceDetailDto source);
 
+    /// <summary>The stored connection has no McpServer (null): the caller sets it on the copy.</summary>
+    [MapperIgnoreTarget(nameof(WorkspaceMcpServerDto.McpServer))]
     public partial WorkspaceMcpServerDto Copy(WorkspaceMcpServerDto source);
 }

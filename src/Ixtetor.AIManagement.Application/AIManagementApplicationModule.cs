@@ -1,3 +1,4 @@
+using Ixtetor.AIManagement.ChatMessages;
 using Ixtetor.AIManagement.McpServers;
 using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.Modularity;
@@ -16,5 +17,6 @@ public class AIManagementApplicationModule : VcpModule
         context.Services.AddTransient<IMcpServerAppService, McpServerAppService>();
         context.Services.AddOptions<SystemWorkspaceOptions>().BindConfiguration("AIManagement");
         context.Services.AddTransient<IWorkspaceAppService, WorkspaceAppService>();
+        context.Services.AddTransient<IChatCompletionAppService, ChatCompletionAppService>();
     }
 }
