@@ -1,8 +1,12 @@
+using Ixtetor.Vcp.AspNetCore.Components.Web.Theming;
 using Ixtetor.Vcp.Modularity;
 
 namespace Ixtetor.AIManagement.Client.Blazor;
 
-[DependsOn(typeof(AIManagementApplicationContractsModule))]
+[DependsOn(
+    typeof(AIManagementApplicationContractsModule),
+    typeof(VcpAspNetCoreComponentsWebThemingModule)
+)]
 public class AIManagementClientBlazorModule : VcpModule
 {
 }
