@@ -1,3 +1,4 @@
+using Ixtetor.AIManagement.ChatMessages;
 using Ixtetor.AIManagement.McpServers;
 using Ixtetor.AIManagement.WorkspaceDataSources;
 using Ixtetor.AIManagement.Workspaces;
@@ -19,5 +20,6 @@ public class AIManagementApplicationModule : VcpModule
         context.Services.AddTransient<IWorkspaceAppService, WorkspaceAppService>();
         context.Services.AddSingleton<WorkspaceVectorStore>();
         context.Services.AddTransient<IWorkspaceDataSourceAppService, WorkspaceDataSourceAppService>();
+        context.Services.AddTransient<IChatCompletionAppService, ChatCompletionAppService>();
     }
 }
