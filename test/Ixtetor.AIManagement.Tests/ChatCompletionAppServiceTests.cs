@@ -1,5 +1,7 @@
 using Ixtetor.AIManagement.ChatMessages;
 using Ixtetor.AIManagement.McpServers;
+using Ixtetor.AIManagement.WorkspaceDataSources;
+using Ixtetor.Vcp.Content;
 using Ixtetor.AIManagement.Workspaces;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -42,6 +44,32 @@ public class ChatCompletionAppServiceTests
         Assert.Contains("Tool result: 5", streamed);
         Assert.Equal("You said: please add {\"a\":2,\"b\":3}\nContext: Be brief.", unlisted);
         Assert.Equal(unlisted, disabled);
+    }
+
+    [Fact]
+    public async Task The_best_matching_chunks_of_the_indexed_data_sources_are_given_as_context()
+    {
+        using var openAi = new StandInProcess("OpenAiStandIn", "--urls", "{url}");
+        var services = new ServiceCollection();
+        HostContext.AddHostServices(services);
+        await using var provider = services.BuildServiceProvider();
+        var workspace = await provider.GetRequiredService<IWorkspaceAppService>().CreateAsync(new WorkspaceCreateInput
+        {
+            Name = "docs-" + Guid.NewGuid(), Provider = "OpenAI", ModelName = "chat", ApiBaseUrl = openAi.Url + "/v1",
+            EmbedderProvider = "OpenAI", EmbedderModelName = "embedder", EmbedderApiBaseUrl = openAi.Url + "/v1",
+            VectorStoreProvider = "PostgreSQL", VectorStoreSettings = WorkspaceDataSourceAppServiceTests.ConnectionString
+        });
+        await provider.GetRequiredService<IWorkspaceDataSourceAppService>().CreateAsync(workspace.Id, new WorkspaceDataSourceCreateInput
+        {
+            File = new RemoteStreamContent(new MemoryStream("The lighthouse keeper feeds the harbour cats at dawn."u8.ToArray()), "cats.txt", "text/plain")
+        });
+
+        var answer = await provider.GetRequiredService<IChatCompletionAppService>().CompleteAsync(new ChatCompletionInput
+        {
+            WorkspaceName = workspace.Name, Messages = [new ChatMessageDto { Content = "who feeds the harbour cats?" }]
+        });
+
+        Assert.Contains("Context: Use this context to answer:\nThe lighthouse keeper feeds the harbour cats at dawn.", answer.Content);
     }
 
     [Fact]

@@ -14,7 +14,7 @@ namespace Ixtetor.AIManagement.Tests;
 // Needs the local PostgreSQL of .ci/postgres.
 public class WorkspaceDataSourceAppServiceTests
 {
-    private const string ConnectionString = "Host=127.0.0.1;Port=5432;Database=aimanagement;Username=postgres;Password=postgres";
+    public const string ConnectionString = "Host=127.0.0.1;Port=5432;Database=aimanagement;Username=postgres;Password=postgres";
     private const string ClosedPort = "Host=127.0.0.1;Port=1;Database=aimanagement;Username=postgres;Password=postgres";
 
     private static readonly string Cats = Paragraph("Cats sleep most of the day in a warm spot by the window.");

@@ -1,6 +1,7 @@
 using System.ClientModel;
 using System.Runtime.CompilerServices;
 using Ixtetor.AIManagement.McpServers;
+using Ixtetor.AIManagement.WorkspaceDataSources;
 using Ixtetor.AIManagement.Workspaces;
 using Microsoft.Extensions.AI;
 using Microsoft.Extensions.Logging;
@@ -19,12 +20,14 @@ public class ChatCompletionAppService : IChatCompletionAppService
     protected AIManagementStore Store { get; }
     protected McpServerClientFactory McpServerClientFactory { get; }
     protected ILogger<ChatCompletionAppService> Logger { get; }
+    protected WorkspaceVectorStore VectorStore { get; }
 
-    public ChatCompletionAppService(AIManagementStore store, McpServerClientFactory mcpServerClientFactory, ILogger<ChatCompletionAppService> logger)
+    public ChatCompletionAppService(AIManagementStore store, McpServerClientFactory mcpServerClientFactory, ILogger<ChatCompletionAppService> logger, WorkspaceVectorStore vectorStore)
     {
         Store = store;
         McpServerClientFactory = mcpServerClientFactory;
         Logger = logger;
+        VectorStore = vectorStore;
     }
 
     public virtual async Task<ChatCompletionResultDto> CompleteAsync(ChatCompletionInput input)
@@ -73,9 +76,17 @@ public class ChatCompletionAppService : IChatCompletionAppService
     /// question, to be found through the workspace's embedder and vector store. None for now; the chunks
     /// returned here are given to the model as one system message after the system prompt.
     /// </summary>
-    protected virtual Task<IReadOnlyList<string>> GetContextChunksAsync(WorkspaceDetailDto workspace, string question, CancellationToken cancellationToken)
+    protected virtual async Task<IReadOnlyList<string>> GetContextChunksAsync(WorkspaceDetailDto workspace, string question, CancellationToken cancellationToken)
     {
-        return Task.FromResult<IReadOnlyList<string>>([]);
+        try
+        {
+            return await VectorStore.SearchAsync(workspace, question, cancellationToken: cancellationToken);
+        }
+        catch (Exception ex)
+        {
+            Logger.LogWarning(ex, "The data sources of workspace {Workspace} could not be searched.", workspace.Name);
+            return [];
+        }
     }
 
     protected virtual WorkspaceDetailDto FindWorkspace(string name)
