@@ -1,5 +1,6 @@
 // Stand-in for the Ixtetor.Vcp entity actions of a data grid row, written from the project's callers:
-// an "Actions" dropdown whose visible items run their action, after a confirmation when they have one.
+// an "Actions" dropdown whose visible items run their action, after a confirmation when they have one;
+// and the submit button of a form.
 using Blazorise;
 using Blazorise.DataGrid;
 using Ixtetor.Vcp.AspNetCore.Components.Messages;
@@ -87,6 +88,28 @@ public class EntityAction<TItem> : ComponentBase
         builder.OpenComponent<DropdownItem>(0);
         builder.AddComponentParameter(1, "Clicked", EventCallback.Factory.Create<object>(this, ActionClickedAsync));
         builder.AddAttribute(2, "ChildContent", (RenderFragment)(item => item.AddContent(3, Text)));
+        builder.CloseComponent();
+    }
+}
+
+public class SubmitButton : ComponentBase
+{
+    [Parameter]
+    public ButtonType Type { get; set; } = ButtonType.Submit;
+
+    [Parameter]
+    public EventCallback Clicked { get; set; }
+
+    [Parameter]
+    public RenderFragment? ChildContent { get; set; }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<Button>(0);
+        builder.AddComponentParameter(1, "Color", Color.Primary);
+        builder.AddComponentParameter(2, "Type", Type);
+        builder.AddComponentParameter(3, "Clicked", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => Clicked.InvokeAsync()));
+        builder.AddAttribute(4, "ChildContent", ChildContent);
         builder.CloseComponent();
     }
 }

@@ -202,7 +202,7 @@ public class WorkspaceDataSourceAppServiceTests
         return builder.Build();
     }
 
-    private static async Task<long> CountRowsAsync(Guid dataSourceId)
+    internal static async Task<long> CountRowsAsync(Guid dataSourceId)
     {
         await using var connection = new NpgsqlConnection(ConnectionString);
         await connection.OpenAsync();
