@@ -9,6 +9,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using Ixtetor.AIManagement.ChatMessages;
 using Ixtetor.AIManagement.Client.Blazor.Components;
+using Ixtetor.AIManagement.Client.Blazor.Shared.Model;
 using Ixtetor.AIManagement.McpServers;
 using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.BlazoriseUI;
@@ -73,14 +74,6 @@ public partial class Chat : AIManagementComponentBase
         catch (Exception ex)
         {
             await HandleErrorAsync(ex);
-        }
-    }
-
-    protected override async Task OnAfterRenderAsync(bool firstRender)
-    {
-        if (firstRender)
-        {
-            await InitialLoadAsync();
         }
     }
 
@@ -207,33 +200,6 @@ public partial class Chat : AIManagementComponentBase
 
         currentChatId = id;
         await InvokeAsync(StateHasChanged);
-    }
-
-    private async Task DeleteChatAsync(string id)
-    {
-        if (chatComponentRef is not null)
-        {
-            var shouldSelectNext = currentChatId == id;
-            var deleted = await chatComponentRef.DeleteConversationAsync(id);
-            if (!deleted)
-            {
-                return;
-            }
-
-            if (!shouldSelectNext)
-            {
-                return;
-            }
-        }
-
-        var persistedChats = chatList.Where(chat => chat.IsPersisted).ToList();
-        if (persistedChats.Count == 0)
-        {
-            await CreateNewChatAsync();
-            return;
-        }
-
-        await SelectChatAsync(persistedChats[^1].Id!);
     }
 
     private async Task StartEditingChatNameAsync(string chatId, string currentName)
@@ -378,7 +344,7 @@ public partial class Chat : AIManagementComponentBase
 
             await WorkspaceAppService.UpdateAsync(Workspace!.Id, EditingEntity);
 
-            await Notify.SavedChanged();
+            await Notify.Success(L["SavedSuccessfully"]);
             await CloseEditModalAsync();
 
             Workspace = await WorkspaceAppService.GetByNameAsync(WorkspaceName);
@@ -427,20 +393,14 @@ public partial class Chat : AIManagementComponentBase
         {
             EditingEntity.Provider = null;
             EditingEntity.ApiKey = null;
-            EditingEntity.BaseUrl = null;
+            EditingEntity.ApiBaseUrl = null;
             EditingEntity.ModelName = null;
-            EditingEntity.NumberRecordsToReturn = null;
-            EditingEntity.DocumentSimilarityThreshold = null;
-            EditingEntity.IsActive = null;
-            EditingEntity.ChatMode = null;
             EditingEntity.EmbedderProvider = null;
             EditingEntity.EmbedderApiKey = null;
-            EditingEntity.EmbedderBaseUrl = null;
+            EditingEntity.EmbedderApiBaseUrl = null;
             EditingEntity.EmbedderModelName = null;
-            EditingEntity.EmbedderDimensions = null;
             EditingEntity.VectorStoreProvider = null;
-            EditingEntity.VectorStoreConnectionString = null;
-            EditingEntity.ConfigurationJson = null;
+            EditingEntity.VectorStoreSettings = null;
 
             await GetProvidersAsync();
             await GetEmbedderProvidersAsync();
@@ -847,11 +807,4 @@ public partial class Chat : AIManagementComponentBase
 
 
     #endregion
-}
-
-public class ChatListItem
-{
-    public string? Id { get; set; }
-    public string? Name { get; set; }
-    public bool IsPersisted { get; set; }
 }

@@ -1,5 +1,5 @@
 using Blazorise;
-using Ixtetor.AIManagement.Client.Blazor.Components.ChatClientChat;
+using static Ixtetor.AIManagement.Client.Blazor.Components.ChatClientChat;
 using Ixtetor.AIManagement.Client.Blazor.Shared.Model;
 using Ixtetor.Vcp;
 using Microsoft.AspNetCore.Authorization;
@@ -143,15 +143,6 @@ public partial class Chat : AIManagementComponentBase
         await InvokeAsync(StateHasChanged);
     }
 
-    /// <summary>
-    /// Called when the Edit Entity panel requests a toggle of the per-entity SystemConfiguration override.
-    /// </summary>
-    private async Task OnOverrideSystemConfigurationChanged(bool value)
-    {
-        EditingEntity.OverrideSystemConfiguration = value;
-        await InvokeAsync(StateHasChanged);
-    }
-
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         await base.OnAfterRenderAsync(firstRender);
@@ -169,16 +160,5 @@ public partial class Chat : AIManagementComponentBase
                 await InvokeAsync(StateHasChanged);
             }
         }
-    }
-
-    private async Task SelectChatAsync(string id)
-    {
-        currentChatId = id;
-        if (chatComponentRef != null)
-        {
-            await chatComponentRef.SwitchConversationAsync(id);
-        }
-
-        await InvokeAsync(StateHasChanged);
     }
 }

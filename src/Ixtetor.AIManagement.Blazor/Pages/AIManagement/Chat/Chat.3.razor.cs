@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Ixtetor.AIManagement.Client.Blazor.Shared.Model;
 using Ixtetor.AIManagement.Localization;
 using Ixtetor.AIManagement.McpServers;
 using Ixtetor.AIManagement.Permissions;
@@ -342,7 +343,7 @@ public partial class Chat
                     __builder3.AddComponentParameter(186, "ShowStreamCheckbox", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
                     __builder3.AddComponentParameter(187, "UseStreaming", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
                     __builder3.AddComponentParameter(188, "Title", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>($"{this.L["AIChat"]} - {this.WorkspaceName}"));
-                    __builder3.AddComponentParameter(189, "OnFirstMessage", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Ixtetor.AIManagement.Client.Blazor.Components.ChatClientChat.FirstMessageEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Ixtetor.AIManagement.Client.Blazor.Components.ChatClientChat.FirstMessageEventArgs>((object)this, new global::System.Func<global::Ixtetor.AIManagement.Client.Blazor.Components.ChatClientChat.FirstMessageEventArgs, global::System.Threading.Tasks.Task>(this.HandleFirstMessageAsync))));
+                    __builder3.AddComponentParameter(189, "OnFirstMessage", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Ixtetor.AIManagement.Client.Blazor.Components.ChatClientChat.FirstMessageEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Ixtetor.AIManagement.Client.Blazor.Components.ChatClientChat.FirstMessageEventArgs>((object)this, new global::System.Func<global::Ixtetor.AIManagement.Client.Blazor.Components.ChatClientChat.FirstMessageEventArgs, global::System.Threading.Tasks.Task>(this.HandleFirstMessageSent))));
                     __builder3.AddComponentReferenceCapture(190, __value => this.chatComponentRef = (global::Ixtetor.AIManagement.Client.Blazor.Components.ChatClientChat)__value);
                     __builder3.CloseComponent();
                     __builder3.CloseElement();
@@ -1206,15 +1207,15 @@ public partial class Chat
                                 var transportIcon = mcpServer.McpServer.TransportType switch
                                 {
                                     McpServerTransportType.Stdio => "fa-terminal",
-                                    McpServerTransportType.WebSocket => "fa-wifi",
-                                    McpServerTransportType.Http => "fa-globe",
+                                    McpServerTransportType.Sse => "fa-wifi",
+                                    McpServerTransportType.StreamableHttp => "fa-globe",
                                     _ => "fa-server"
                                 };
                                 var transportBadgeColor = mcpServer.McpServer.TransportType switch
                                 {
                                     McpServerTransportType.Stdio => Color.Dark,
-                                    McpServerTransportType.WebSocket => Color.Warning,
-                                    McpServerTransportType.Http => Color.Info,
+                                    McpServerTransportType.Sse => Color.Warning,
+                                    McpServerTransportType.StreamableHttp => Color.Info,
                                     _ => Color.Secondary
                                 };
                                 __builder4.OpenComponent<global::Blazorise.Card>(671);
@@ -1258,7 +1259,8 @@ public partial class Chat
                                     __builder5.OpenElement(701, "button");
                                     __builder5.AddAttribute(702, "type", "button");
                                     __builder5.AddAttribute(703, "class", "btn btn-danger btn-sm");
-                                    __builder5.AddContent(704, (string)this.L["Disconnect"]);
+                                    __builder5.AddAttribute(704, "onclick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => this.RemoveMcpServerConnectionAsync(mcpServer)));
+                                    __builder5.AddContent(705, (string)this.L["Disconnect"]);
                                     __builder5.CloseElement();
                                     __builder5.CloseElement();
                                     __builder5.CloseElement();
@@ -1374,15 +1376,15 @@ public partial class Chat
                                 var transportIcon = mcpServer.TransportType switch
                                 {
                                     McpServerTransportType.Stdio => "fa-terminal",
-                                    McpServerTransportType.WebSocket => "fa-wifi",
-                                    McpServerTransportType.Http => "fa-globe",
+                                    McpServerTransportType.Sse => "fa-wifi",
+                                    McpServerTransportType.StreamableHttp => "fa-globe",
                                     _ => "fa-server"
                                 };
                                 var transportBadgeColor = mcpServer.TransportType switch
                                 {
                                     McpServerTransportType.Stdio => "bg-info",
-                                    McpServerTransportType.WebSocket => "bg-warning text-dark",
-                                    McpServerTransportType.Http => "bg-success",
+                                    McpServerTransportType.Sse => "bg-warning text-dark",
+                                    McpServerTransportType.StreamableHttp => "bg-success",
                                     _ => "bg-secondary"
                                 };
                                 string displayName = string.IsNullOrEmpty(mcpServer.DisplayName) ? mcpServer.Name : mcpServer.DisplayName;

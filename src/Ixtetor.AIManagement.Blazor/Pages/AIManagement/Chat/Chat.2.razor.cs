@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ixtetor.Vcp.BlazoriseUI;
 using Ixtetor.AIManagement.Client.Blazor.Components;
+using Ixtetor.AIManagement.Client.Blazor.Shared.Model;
 using Ixtetor.AIManagement.McpServers;
 using Ixtetor.AIManagement.Workspaces;
 using Microsoft.AspNetCore.Authorization;
@@ -36,44 +37,8 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Chat
         protected List<WorkspaceMcpServerDto> WorkspaceMcpServers { get; set; } = new List<WorkspaceMcpServerDto>();
         protected List<McpServerDto> AvailableMcpServers { get; set; } = new List<McpServerDto>();
 
-        protected override async Task OnAfterRenderAsync(bool firstRender)
-        {
-            await base.OnAfterRenderAsync(firstRender);
-        }
-
         // --- Helpers ---
 
         private bool IsChatEditing(ChatListItem c) => c.Id == editingChatId;
-
-        // --- MCP Server Connection Methods ---
-
-        protected async Task ConnectMcpServerAsync(McpServerDto mcpServer)
-        {
-            if (Workspace is null) return;
-
-            try
-            {
-                IsConnectingMcpServer = true;
-                await InvokeAsync(StateHasChanged);
-
-                await WorkspaceAppService.AddMcpServerConnectionAsync(Workspace.Id, new WorkspaceMcpServerConnectionInput
-                {
-                    McpServerId = mcpServer.Id
-                });
-
-                await Notify.Success(L["McpServerConnected"]);
-                await LoadWorkspaceMcpServersAsync();
-                await CloseSelectMcpServerModalAsync();
-            }
-            catch (Exception ex)
-            {
-                await HandleErrorAsync(ex);
-            }
-            finally
-            {
-                IsConnectingMcpServer = false;
-                await InvokeAsync(StateHasChanged);
-            }
-        }
     }
 }
