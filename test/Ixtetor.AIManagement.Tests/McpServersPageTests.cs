@@ -17,7 +17,7 @@ public class McpServersPageTests : PageTestBase
     private static void OpenRowAction(IRenderedComponent<McpServersPage> cut, string serverName, string action)
     {
         cut.FindAll("tbody tr").Single(r => r.TextContent.Contains(serverName)).QuerySelector(".dropdown-toggle")!.Click();
-        cut.FindAll(".dropdown-item").Single(i => i.TextContent == action).Click();
+        ClickWhenShown(cut, ".dropdown-item", action);
     }
 
     [Fact]
@@ -53,12 +53,12 @@ public class McpServersPageTests : PageTestBase
         Assert.Equal(["Basic information", "HTTP configuration", "Authentication"], cut.FindAll(".modal .nav-link").Select(l => l.TextContent.Trim()));
 
         cut.FindAll(".modal .nav-link")[1].Click();
-        cut.FindAll(".modal-footer button").Single(b => b.TextContent == "Save").Click();
+        ClickWhenShown(cut, ".modal-footer button", "Save");
         cut.WaitForAssertion(() => Assert.Contains("Endpoint is required for the HTTP transports.", cut.Find(".modal").TextContent));
         Assert.Equal(0, (await AppService.GetListAsync(new McpServerGetListInput())).TotalCount);
 
         cut.Find(".modal input[type=text]").Change("http://127.0.0.1:5090/");
-        cut.FindAll(".modal-footer button").Single(b => b.TextContent == "Save").Click();
+        ClickWhenShown(cut, ".modal-footer button", "Save");
 
         cut.WaitForAssertion(() => Assert.Equal(["weather"], RowNames(cut)));
         Assert.Empty(cut.FindAll(".modal"));
@@ -75,10 +75,10 @@ public class McpServersPageTests : PageTestBase
 
         OpenRowAction(cut, "files", "Edit");
         Assert.Equal("files", cut.Find(".modal input[type=text]").GetAttribute("value"));
-        cut.FindAll(".modal .nav-link").Single(l => l.TextContent.Trim() == "Stdio configuration").Click();
+        ClickWhenShown(cut, ".modal .nav-link", "Stdio configuration");
         Assert.Equal("dotnet", cut.Find(".modal input[type=text]").GetAttribute("value"));
         cut.FindAll(".modal input[type=text]")[1].Change("other.dll");
-        cut.FindAll(".modal-footer button").Single(b => b.TextContent == "Save").Click();
+        ClickWhenShown(cut, ".modal-footer button", "Save");
 
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal")));
         Assert.Equal("other.dll", (await AppService.GetAsync(server.Id)).Arguments);
@@ -94,7 +94,7 @@ public class McpServersPageTests : PageTestBase
         var cut = Render<McpServersPage>();
         cut.WaitForAssertion(() => Assert.Single(cut.FindAll("tbody tr")));
         OpenRowAction(cut, "remote", "Edit");
-        cut.FindAll(".modal .nav-link").Single(l => l.TextContent.Trim() == "Authentication").Click();
+        ClickWhenShown(cut, ".modal .nav-link", "Authentication");
 
         Assert.Equal("password", cut.Find(".modal .input-group input").GetAttribute("type"));
         cut.Find(".modal .input-group .fa-eye").ParentElement!.Click();

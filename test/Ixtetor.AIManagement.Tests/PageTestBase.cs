@@ -11,12 +11,26 @@ public abstract class PageTestBase : BunitContext
     protected IRenderedComponent<UiMessageAlert> Messages { get; }
     protected IRenderedComponent<UiNotificationAlert> Notifications { get; }
 
+    static PageTestBase()
+    {
+        // The stand-in servers and PostgreSQL answer slower on a loaded machine.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(15);
+    }
+
     protected PageTestBase(params string[] deniedPermissions)
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
         HostContext.AddHostServices(Services, deniedPermissions);
         Messages = Render<UiMessageAlert>();
         Notifications = Render<UiNotificationAlert>();
+    }
+
+    /// <summary>Clicks the element (with that text) as soon as an asynchronous render has shown it.</summary>
+    protected static void ClickWhenShown<TComponent>(IRenderedComponent<TComponent> cut, string selector, string? text = null) where TComponent : IComponent
+    {
+        AngleSharp.Dom.IElement? element = null;
+        cut.WaitForAssertion(() => element = Assert.Single(cut.FindAll(selector), e => text == null || e.TextContent.Trim() == text));
+        element!.Click();
     }
 
     protected T Service<T>() where T : notnull => Services.GetRequiredService<T>();

@@ -36,13 +36,19 @@ public class WorkspaceDataSourcesPageTests : PageTestBase, IDisposable
     private static IElement Row(IRenderedComponent<DataSourcesPage> cut, string fileName) =>
         cut.FindAll("tbody tr").Single(r => r.TextContent.Contains(fileName));
 
-    private static void Button(IRenderedComponent<DataSourcesPage> cut, string text) =>
-        cut.FindAll("button").First(b => b.TextContent.Trim() == text).Click();
+    private static void Button(IRenderedComponent<DataSourcesPage> cut, string text) => ClickWhenShown(cut, "button:not(.dropdown-item)", text);
 
     private static void RowAction(IRenderedComponent<DataSourcesPage> cut, string fileName, string action)
     {
         Row(cut, fileName).QuerySelector(".dropdown-toggle")!.Click();
-        cut.FindAll(".dropdown-item").Single(i => i.TextContent == action).Click();
+        ClickWhenShown(cut, ".dropdown-item", action);
+    }
+
+    private static void UploadFile(IRenderedComponent<DataSourcesPage> cut, InputFileContent file)
+    {
+        Button(cut, "Upload file");
+        cut.WaitForAssertion(() => cut.FindComponent<InputFile>());
+        cut.FindComponent<InputFile>().UploadFiles(file);
     }
 
     [Fact]
@@ -68,10 +74,9 @@ public class WorkspaceDataSourcesPageTests : PageTestBase, IDisposable
 
         foreach (var (name, text) in new[] { ("notes.txt", "Harbour cats sleep."), ("guide.md", "# Guide\nFeed the cats.") })
         {
-            Button(cut, "Upload file");
-            cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromText(text, name, contentType: "text/plain"));
+            UploadFile(cut, InputFileContent.CreateFromText(text, name, contentType: "text/plain"));
             cut.Find(".modal textarea").Change("about cats");
-            cut.FindAll(".modal-footer button").Single(b => b.TextContent.Trim() == "Upload").Click();
+            ClickWhenShown(cut, ".modal-footer button", "Upload");
             cut.WaitForAssertion(() => Assert.Contains(name, cut.Find("tbody").TextContent), TimeSpan.FromSeconds(10));
         }
 
@@ -79,15 +84,14 @@ public class WorkspaceDataSourcesPageTests : PageTestBase, IDisposable
         Assert.Contains("19", Row(cut, "notes.txt").TextContent);
         foreach (var (name, size, message) in new[] { ("tool.exe", 10, "This file type is not allowed"), ("big.txt", 10 * 1024 * 1024 + 1, "larger than the allowed size of 10 MB") })
         {
-            Button(cut, "Upload file");
-            cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary(new byte[size], name));
-            cut.FindAll(".modal-footer button").Single(b => b.TextContent.Trim() == "Upload").Click();
+            UploadFile(cut, InputFileContent.CreateFromBinary(new byte[size], name));
+            ClickWhenShown(cut, ".modal-footer button", "Upload");
             Notifications.WaitForAssertion(() => Assert.Contains(message, Notifications.Markup));
-            cut.FindAll(".modal-footer button").Single(b => b.TextContent.Trim() == "Cancel").Click();
+            ClickWhenShown(cut, ".modal-footer button", "Cancel");
         }
 
         Button(cut, "Upload file");
-        cut.FindAll(".modal-footer button").Single(b => b.TextContent.Trim() == "Upload").Click();
+        ClickWhenShown(cut, ".modal-footer button", "Upload");
         Notifications.WaitForAssertion(() => Assert.Contains("The File field is required.", Notifications.Markup));
         Assert.Equal(2, (await DataSources.GetListByWorkspaceIdAsync(workspace.Id, new WorkspaceDataSourceGetListInput())).TotalCount);
     }
@@ -157,7 +161,7 @@ public class WorkspaceDataSourcesPageTests : PageTestBase, IDisposable
         cut.WaitForAssertion(() => Assert.Equal("Processed", Row(cut, "a.txt").QuerySelector(".badge")!.TextContent), TimeSpan.FromSeconds(10));
         Assert.Equal("Failed", Row(cut, "b.txt").QuerySelector(".badge")!.TextContent);
         cut.Find(".fa-ellipsis-v").ParentElement!.Click();
-        cut.FindAll(".dropdown-item").Single(i => i.TextContent.Trim() == "Re-index all").Click();
+        ClickWhenShown(cut, ".dropdown-item", "Re-index all");
         Confirm();
         cut.WaitForAssertion(() => Assert.Equal("Processed", Row(cut, "b.txt").QuerySelector(".badge")!.TextContent), TimeSpan.FromSeconds(10));
     }

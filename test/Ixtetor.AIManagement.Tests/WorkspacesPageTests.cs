@@ -31,16 +31,14 @@ public class WorkspacesPageTests : PageTestBase
     private static void RowAction(IRenderedComponent<WorkspacesPage> cut, string name, string action)
     {
         Row(cut, name).QuerySelector(".dropdown-toggle")!.Click();
-        cut.FindAll(".dropdown-item").Single(i => i.TextContent == action).Click();
+        ClickWhenShown(cut, ".dropdown-item", action);
     }
 
     private static IElement Modal(IRenderedComponent<WorkspacesPage> cut) => cut.Find(".modal");
 
-    private static void Tab(IRenderedComponent<WorkspacesPage> cut, string text) =>
-        cut.FindAll(".modal .nav-link").Single(l => l.TextContent.Trim() == text).Click();
+    private static void Tab(IRenderedComponent<WorkspacesPage> cut, string text) => ClickWhenShown(cut, ".modal .nav-link", text);
 
-    private static void Save(IRenderedComponent<WorkspacesPage> cut) =>
-        cut.FindAll(".modal-footer button").Single(b => b.TextContent.Trim() == "Save").Click();
+    private static void Save(IRenderedComponent<WorkspacesPage> cut) => ClickWhenShown(cut, ".modal-footer button", "Save");
 
     private static IElement Field(IRenderedComponent<WorkspacesPage> cut, string label, string input = "input,select,textarea") =>
         cut.FindAll(".modal .mb-3").Last(f => f.QuerySelector("label")?.TextContent.Trim().TrimEnd('*', ' ') == label).QuerySelector(input)!;
