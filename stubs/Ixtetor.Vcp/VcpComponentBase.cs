@@ -28,9 +28,6 @@ public abstract class VcpComponentBase : ComponentBase
     protected IUiNotificationService Notify { get; set; } = default!;
 
     [Inject]
-    protected NavigationManager NavigationManager { get; set; } = default!;
-
-    [Inject]
     protected ICurrentUser CurrentUser { get; set; } = default!;
 
     protected Type? LocalizationResource { get; set; }
