@@ -1,0 +1,45 @@
+using Ixtetor.AIManagement.Workspaces;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Ixtetor.AIManagement.Tests;
+
+public class WorkspaceAppServiceTests
+{
+    private static (ServiceProvider Provider, IWorkspaceAppService Workspaces) Create()
+    {
+        var services = new ServiceCollection();
+        HostContext.AddHostServices(services);
+        var provider = services.BuildServiceProvider();
+        return (provider, provider.GetRequiredService<IWorkspaceAppService>());
+    }
+
+    [Fact]
+    public async Task A_system_workspace_keeps_the_configured_provider_settings_unless_it_overrides_them()
+    {
+        var (provider, workspaces) = Create();
+        await using var _ = provider;
+        var system = await workspaces.GetByNameAsync("Default");
+        var update = new WorkspaceUpdateInput { Name = "Default", Description = "changed", Provider = "OpenAI", ModelName = "other", ApiBaseUrl = "http://127.0.0.1:1/v1" };
+
+        var kept = await workspaces.UpdateAsync(system.Id, update);
+        update.OverrideSystemConfiguration = true;
+        var overridden = await workspaces.UpdateAsync(system.Id, update);
+
+        Assert.Equal((true, "AIManagementHost"), (system.IsSystem, system.ApplicationName));
+        Assert.Equal(("changed", "stand-in-chat", "http://127.0.0.1:5080/v1"), (kept.Description, kept.ModelName, kept.ApiBaseUrl));
+        Assert.Equal(("other", "http://127.0.0.1:1/v1"), (overridden.ModelName, overridden.ApiBaseUrl));
+    }
+
+    [Fact]
+    public async Task A_duplicate_is_an_ordinary_copy_under_a_name_not_yet_taken()
+    {
+        var (provider, workspaces) = Create();
+        await using var _ = provider;
+        var system = await workspaces.GetByNameAsync("Default");
+
+        var copy = await workspaces.DuplicateAsync(system.Id, new WorkspaceDuplicateInput { Name = "Default_Copy" });
+
+        Assert.Equal((false, system.ModelName, system.VectorStoreSettings), (copy.IsSystem, copy.ModelName, copy.VectorStoreSettings));
+        await Assert.ThrowsAsync<InvalidOperationException>(() => workspaces.DuplicateAsync(system.Id, new WorkspaceDuplicateInput { Name = "Default_Copy" }));
+    }
+}
