@@ -211,33 +211,8 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
 
     private void BuildEditModalContent(RenderTreeBuilder builder)
     {
-        builder.OpenComponent<ModalContent>(449);
-        builder.AddAttribute(450, "ChildContent", (RenderFragment)(content =>
-        {
-            content.OpenComponent<Form>(451);
-            content.AddAttribute(452, "ChildContent", (RenderFragment)(form =>
-            {
-                form.OpenComponent<ModalHeader>(453);
-                form.AddAttribute(454, "ChildContent", (RenderFragment)(header =>
-                {
-                    header.OpenComponent<ModalTitle>(455);
-                    header.AddAttribute(456, "ChildContent", (RenderFragment)(title => title.AddContent(457, (string)L["Edit"])));
-                    header.CloseComponent();
-                    header.OpenComponent<CloseButton>(458);
-                    header.AddComponentParameter(459, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, CloseEditModalAsync));
-                    header.CloseComponent();
-                }));
-                form.CloseComponent();
-                form.OpenComponent<ModalBody>(460);
-                form.AddAttribute(461, "ChildContent", (RenderFragment)BuildEditValidations);
-                form.CloseComponent();
-                form.OpenComponent<ModalFooter>(462);
-                form.AddAttribute(463, "ChildContent", (RenderFragment)(footer => BuildModalFooterButtons(footer, 464, CloseEditModalAsync, UpdateEntityAsync)));
-                form.CloseComponent();
-            }));
-            content.CloseComponent();
-        }));
-        builder.CloseComponent();
+        FormModalRendering.BuildFormModalContent(builder, this, L["Edit"], CloseEditModalAsync, BuildEditValidations,
+            footer => BuildModalFooterButtons(footer, 464, CloseEditModalAsync, UpdateEntityAsync));
     }
 
     private void BuildEditValidations(RenderTreeBuilder builder)
@@ -274,15 +249,15 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
 
     private void BuildEditTabPanels(RenderTreeBuilder builder)
     {
-        BuildTabPanel(builder, 506, "BasicInformation", BuildEditBasicInformationFields);
+        FormModalRendering.BuildTabPanel(builder, "BasicInformation", BuildEditBasicInformationFields);
         if (EditingEntity.TransportType == McpServerTransportType.Stdio)
         {
-            BuildTabPanel(builder, 509, "StdioConfiguration", BuildEditStdioConfigurationFields);
+            FormModalRendering.BuildTabPanel(builder, "StdioConfiguration", BuildEditStdioConfigurationFields);
         }
         else
         {
-            BuildTabPanel(builder, 512, "HttpConfiguration", BuildEditHttpConfigurationFields);
-            BuildTabPanel(builder, 515, "Authentication", OnEditAuthTypeModalContent);
+            FormModalRendering.BuildTabPanel(builder, "HttpConfiguration", BuildEditHttpConfigurationFields);
+            FormModalRendering.BuildTabPanel(builder, "Authentication", OnEditAuthTypeModalContent);
         }
     }
 
@@ -417,14 +392,6 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         builder.OpenComponent<Tab>(sequence);
         builder.AddComponentParameter(sequence + 1, "Name", name);
         builder.AddAttribute(sequence + 2, "ChildContent", (RenderFragment)(content => content.AddContent(sequence + 3, (string)L[name])));
-        builder.CloseComponent();
-    }
-
-    private static void BuildTabPanel(RenderTreeBuilder builder, int sequence, string name, RenderFragment content)
-    {
-        builder.OpenComponent<TabPanel>(sequence);
-        builder.AddComponentParameter(sequence + 1, "Name", name);
-        builder.AddAttribute(sequence + 2, "ChildContent", content);
         builder.CloseComponent();
     }
 

@@ -49,38 +49,8 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
     private void BuildCreateModal(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Modal>(200);
-        builder.AddAttribute(201, "ChildContent", (RenderFragment)(modal =>
-        {
-            modal.OpenComponent<ModalContent>(202);
-            modal.AddComponentParameter(203, "Centered", true);
-            modal.AddComponentParameter(204, "Size", ModalSize.Large);
-            modal.AddAttribute(205, "ChildContent", (RenderFragment)(content =>
-            {
-                content.OpenComponent<Form>(206);
-                content.AddAttribute(207, "ChildContent", (RenderFragment)(form =>
-                {
-                    form.OpenComponent<ModalHeader>(208);
-                    form.AddAttribute(209, "ChildContent", (RenderFragment)(header =>
-                    {
-                        header.OpenComponent<ModalTitle>(210);
-                        header.AddAttribute(211, "ChildContent", (RenderFragment)(title => title.AddContent(212, (string)L["NewWorkspace"])));
-                        header.CloseComponent();
-                        header.OpenComponent<CloseButton>(213);
-                        header.AddComponentParameter(214, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, CloseCreateModalAsync));
-                        header.CloseComponent();
-                    }));
-                    form.CloseComponent();
-                    form.OpenComponent<ModalBody>(215);
-                    form.AddAttribute(216, "ChildContent", (RenderFragment)BuildCreateValidations);
-                    form.CloseComponent();
-                    form.OpenComponent<ModalFooter>(546);
-                    form.AddAttribute(547, "ChildContent", (RenderFragment)(footer => BuildModalFooterButtons(footer, 548, CloseCreateModalAsync, CreateEntityAsync)));
-                    form.CloseComponent();
-                }));
-                content.CloseComponent();
-            }));
-            modal.CloseComponent();
-        }));
+        builder.AddAttribute(201, "ChildContent", (RenderFragment)(modal => FormModalRendering.BuildFormModalContent(modal, this, L["NewWorkspace"], CloseCreateModalAsync,
+            BuildCreateValidations, footer => BuildModalFooterButtons(footer, 548, CloseCreateModalAsync, CreateEntityAsync), ModalSize.Large)));
         builder.AddComponentReferenceCapture(569, CaptureCreateModal);
         builder.CloseComponent();
     }
@@ -107,10 +77,10 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
             }));
             validations.AddAttribute(229, "Content", (RenderFragment)(panels =>
             {
-                BuildTabPanel(panels, 230, "Basics", BuildCreateBasicsTabPanel);
-                BuildTabPanel(panels, 233, "AIProvider", BuildCreateAIProviderTabPanel);
-                BuildTabPanel(panels, 236, "Embedder", RenderNewEmbedderSettings);
-                BuildTabPanel(panels, 239, "VectorStore", BuildCreateVectorStoreTabPanel);
+                FormModalRendering.BuildTabPanel(panels, "Basics", BuildCreateBasicsTabPanel);
+                FormModalRendering.BuildTabPanel(panels, "AIProvider", BuildCreateAIProviderTabPanel);
+                FormModalRendering.BuildTabPanel(panels, "Embedder", RenderNewEmbedderSettings);
+                FormModalRendering.BuildTabPanel(panels, "VectorStore", BuildCreateVectorStoreTabPanel);
             }));
             validations.CloseComponent();
         }));
@@ -345,14 +315,6 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
             }));
             addon.CloseComponent();
         }));
-        builder.CloseComponent();
-    }
-
-    private static void BuildTabPanel(RenderTreeBuilder builder, int sequence, string name, RenderFragment content)
-    {
-        builder.OpenComponent<TabPanel>(sequence);
-        builder.AddComponentParameter(sequence + 1, "Name", name);
-        builder.AddAttribute(sequence + 2, "ChildContent", content);
         builder.CloseComponent();
     }
 
