@@ -92,7 +92,8 @@ public class Tab : BaseComponent
     }
 }
 
-/// Renders its content only while it is the selected tab (always, when not inside Tabs).
+/// Always renders its content, so its fields and validators stay; shown only while it is the selected tab
+/// (always, when not inside Tabs), otherwise a hidden Bootstrap tab-pane.
 public class TabPanel : BaseComponent
 {
     [CascadingParameter] public Tabs? ParentTabs { get; set; }
@@ -100,8 +101,8 @@ public class TabPanel : BaseComponent
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        if (ParentTabs != null && ParentTabs.SelectedName != Name) return;
-        RenderElement(builder, "div", "tab-pane", "show", "active");
+        var selected = ParentTabs == null || ParentTabs.SelectedName == Name;
+        RenderElement(builder, "div", "tab-pane", selected ? "show active" : null);
     }
 }
 

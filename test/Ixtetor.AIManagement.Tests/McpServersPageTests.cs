@@ -41,23 +41,27 @@ public class McpServersPageTests : PageTestBase
     }
 
     [Fact]
-    public async Task New_server_follows_the_transport_requires_its_command_or_endpoint_and_is_saved()
+    public async Task New_server_follows_the_transport_requires_name_and_endpoint_on_any_tab_and_is_saved()
     {
         var cut = Render<McpServersPage>();
         cut.FindAll(".page-toolbar button").Single().Click();
 
         Assert.Equal("Basic information", cut.Find(".modal .nav-link.active").TextContent.Trim());
         Assert.Equal(["Basic information", "Stdio configuration"], cut.FindAll(".modal .nav-link").Select(l => l.TextContent.Trim()));
-        cut.Find(".modal input[type=text]").Change("weather");
         cut.Find(".modal select").Change(nameof(McpServerTransportType.StreamableHttp));
         Assert.Equal(["Basic information", "HTTP configuration", "Authentication"], cut.FindAll(".modal .nav-link").Select(l => l.TextContent.Trim()));
 
         cut.FindAll(".modal .nav-link")[1].Click();
         ClickWhenShown(cut, ".modal-footer button", "Save");
+        cut.WaitForAssertion(() => Assert.Contains("The Name field is required.", cut.Find(".modal .tab-pane:not(.active)").TextContent));
+        cut.FindAll(".modal .nav-link")[0].Click();
+        cut.Find(".modal .tab-pane.active input[type=text]").Change("weather");
+        ClickWhenShown(cut, ".modal-footer button", "Save");
         cut.WaitForAssertion(() => Assert.Contains("Endpoint is required for the HTTP transports.", cut.Find(".modal").TextContent));
         Assert.Equal(0, (await AppService.GetListAsync(new McpServerGetListInput())).TotalCount);
 
-        cut.Find(".modal input[type=text]").Change("http://127.0.0.1:5090/");
+        cut.FindAll(".modal .nav-link")[1].Click();
+        cut.Find(".modal .tab-pane.active input[type=text]").Change("http://127.0.0.1:5090/");
         ClickWhenShown(cut, ".modal-footer button", "Save");
 
         cut.WaitForAssertion(() => Assert.Equal(["weather"], RowNames(cut)));
@@ -76,8 +80,8 @@ public class McpServersPageTests : PageTestBase
         OpenRowAction(cut, "files", "Edit");
         Assert.Equal("files", cut.Find(".modal input[type=text]").GetAttribute("value"));
         ClickWhenShown(cut, ".modal .nav-link", "Stdio configuration");
-        Assert.Equal("dotnet", cut.Find(".modal input[type=text]").GetAttribute("value"));
-        cut.FindAll(".modal input[type=text]")[1].Change("other.dll");
+        Assert.Equal("dotnet", cut.Find(".modal .tab-pane.active input[type=text]").GetAttribute("value"));
+        cut.FindAll(".modal .tab-pane.active input[type=text]")[1].Change("other.dll");
         ClickWhenShown(cut, ".modal-footer button", "Save");
 
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal")));

@@ -181,7 +181,7 @@ public class WorkspaceDataSourcesPageTests : PageTestBase, IDisposable
     }
 
     [Fact]
-    public async Task Settings_modal_saves_the_workspace()
+    public async Task Settings_modal_requires_the_model_name_on_any_tab_and_saves_the_workspace()
     {
         var workspace = await CreateWorkspaceAsync();
         var cut = RenderPage(workspace, 0);
@@ -189,8 +189,15 @@ public class WorkspaceDataSourcesPageTests : PageTestBase, IDisposable
         Button(cut, "Settings");
         cut.WaitForAssertion(() => Assert.Equal(["Basics", "AI provider", "Embedder", "Vector store"], cut.FindAll(".modal .nav-link").Select(l => l.TextContent.Trim())));
         cut.FindAll(".modal .nav-link").Single(l => l.TextContent.Trim() == "AI provider").Click();
-        Assert.Contains("OpenAI", cut.Find(".modal select").TextContent);
-        cut.FindAll(".modal input[type=text]")[1].Change("other-model");
+        Assert.Contains("OpenAI", cut.Find(".modal .tab-pane.active select").TextContent);
+        cut.FindAll(".modal .tab-pane.active input[type=text]")[1].Change("");
+        cut.FindAll(".modal .nav-link").Single(l => l.TextContent.Trim() == "Basics").Click();
+        cut.FindAll(".modal-footer button").Single(b => b.TextContent.Trim() == "Save").Click();
+        cut.WaitForAssertion(() => Assert.Contains("The Model name field is required.", cut.Find(".modal .tab-pane:not(.active)").TextContent));
+        Assert.Equal("chat", (await Service<IWorkspaceAppService>().GetAsync(workspace.Id)).ModelName);
+
+        cut.FindAll(".modal .nav-link").Single(l => l.TextContent.Trim() == "AI provider").Click();
+        cut.FindAll(".modal .tab-pane.active input[type=text]")[1].Change("other-model");
         cut.FindAll(".modal-footer button").Single(b => b.TextContent.Trim() == "Save").Click();
 
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal")));

@@ -41,7 +41,7 @@ public class WorkspacesPageTests : PageTestBase
     private static void Save(IRenderedComponent<WorkspacesPage> cut) => ClickWhenShown(cut, ".modal-footer button", "Save");
 
     private static IElement Field(IRenderedComponent<WorkspacesPage> cut, string label, string input = "input,select,textarea") =>
-        cut.FindAll(".modal .mb-3").Last(f => f.QuerySelector("label")?.TextContent.Trim().TrimEnd('*', ' ') == label).QuerySelector(input)!;
+        cut.FindAll(".modal .mb-3").Last(f => f.Closest(".tab-pane:not(.active)") == null && f.QuerySelector("label")?.TextContent.Trim().TrimEnd('*', ' ') == label).QuerySelector(input)!;
 
     [Fact]
     public async Task List_shows_name_and_active_state_paged()
@@ -61,7 +61,7 @@ public class WorkspacesPageTests : PageTestBase
     }
 
     [Fact]
-    public async Task New_workspace_requires_name_provider_and_model_and_is_saved()
+    public async Task New_workspace_requires_name_provider_and_model_on_any_tab_and_is_saved()
     {
         var cut = RenderPage(1);
         cut.FindAll("button").First(b => b.TextContent.Trim() == "New workspace").Click();
@@ -70,11 +70,12 @@ public class WorkspacesPageTests : PageTestBase
         Save(cut);
         cut.WaitForAssertion(() => Assert.Contains("The Name field is required.", Modal(cut).TextContent));
         Field(cut, "Name").Change("assistant");
-        Tab(cut, "AI provider");
-        Assert.Contains("OpenAI", Field(cut, "Provider").TextContent);
         Save(cut);
-        Assert.Equal(2, cut.FindAll(".modal .invalid-feedback").Count);
         Assert.Equal(1, (await AppService.GetListAsync(new WorkspaceGetListInput())).TotalCount);
+        Tab(cut, "AI provider");
+        Assert.Contains("The Provider field is required.", cut.Find(".modal .tab-pane.active").TextContent);
+        Assert.Equal(2, cut.FindAll(".modal .tab-pane.active .invalid-feedback").Count);
+        Assert.Contains("OpenAI", Field(cut, "Provider").TextContent);
 
         Field(cut, "Provider").Change("OpenAI");
         Field(cut, "Model name").Change("gpt-test");
@@ -119,7 +120,7 @@ public class WorkspacesPageTests : PageTestBase
         Tab(cut, "AI provider");
         Assert.True(Field(cut, "Provider").HasAttribute("disabled"));
         Assert.True(Field(cut, "Model name").HasAttribute("disabled"));
-        cut.FindAll(".modal .form-check-input").Single().Change(true);
+        cut.FindAll(".modal .tab-pane.active .form-check-input").Single().Change(true);
         Assert.False(Field(cut, "Model name").HasAttribute("disabled"));
     }
 

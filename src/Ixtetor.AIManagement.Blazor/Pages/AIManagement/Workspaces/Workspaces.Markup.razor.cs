@@ -257,7 +257,7 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
                 __Blazor.Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces.Workspaces.TypeInference.CreateSelectItem_9(items, 12, 13, provider.Provider, 14, text => text.AddContent(15, provider.DisplayName));
             }
         }));
-        builder.AddAttribute(16, "Feedback", (RenderFragment)BuildValidationErrorFeedback);
+        builder.AddAttribute(16, "Feedback", (RenderFragment)RenderProviderFeedback);
         builder.CloseComponent();
     }
 
