@@ -20,17 +20,6 @@ public partial class AIManagementApplicationMapper
 
     public partial void Update(WorkspaceUpdateInput input, WorkspaceDetailDto target);
 
-    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.Id))]
-    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.Name))]
-    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.Description))]
-    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.IsActive))]
-    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.IsSystem))]
-    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.ApplicationName))]
-    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.OverrideSystemConfiguration))]
-    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.CreationTime))]
-    [MapperIgnoreTarget(nameof(WorkspaceDetailDto.Rules))]
-    public partial void ApplyProviderSettings(WorkspaceCreateInput settings, WorkspaceDetailDto target);
-
     public partial WorkspaceDetailDto Copy(WorkspaceDetailDto source);
 
     public partial WorkspaceDto ToDto(WorkspaceDetailDto source);

@@ -14,20 +14,26 @@ public class WorkspaceAppServiceTests
     }
 
     [Fact]
-    public async Task A_system_workspace_keeps_the_configured_provider_settings_unless_it_overrides_them()
+    public async Task A_system_workspace_keeps_the_configured_values_of_the_locked_fields_unless_it_overrides_them()
     {
         var (provider, workspaces) = Create();
         await using var _ = provider;
         var system = await workspaces.GetByNameAsync("Default");
-        var update = new WorkspaceUpdateInput { Name = "Default", Description = "changed", Provider = "OpenAI", ModelName = "other", ApiBaseUrl = "http://127.0.0.1:1/v1" };
+        var update = new WorkspaceUpdateInput
+        {
+            Name = "Default", Provider = "OpenAI", ModelName = "other", ApiBaseUrl = "http://127.0.0.1:1/v1", Temperature = 0.2f, EmbedderModelName = "edited-embedder",
+            OverrideSystemConfiguration = true
+        };
 
-        var kept = await workspaces.UpdateAsync(system.Id, update);
-        update.OverrideSystemConfiguration = true;
         var overridden = await workspaces.UpdateAsync(system.Id, update);
+        update.OverrideSystemConfiguration = false;
+        update.Name = "Renamed";
+        var kept = await workspaces.UpdateAsync(system.Id, update);
 
         Assert.Equal((true, "AIManagementHost"), (system.IsSystem, system.ApplicationName));
-        Assert.Equal(("changed", "stand-in-chat", "http://127.0.0.1:5080/v1"), (kept.Description, kept.ModelName, kept.ApiBaseUrl));
-        Assert.Equal(("other", "http://127.0.0.1:1/v1"), (overridden.ModelName, overridden.ApiBaseUrl));
+        Assert.Equal(("Renamed", "stand-in-chat", "http://127.0.0.1:5080/v1", "stand-in-key"), (kept.Name, kept.ModelName, kept.ApiBaseUrl, kept.ApiKey));
+        Assert.Equal((0.2f, "edited-embedder"), (kept.Temperature, kept.EmbedderModelName));
+        Assert.Equal(("other", "http://127.0.0.1:1/v1", (string?)null), (overridden.ModelName, overridden.ApiBaseUrl, overridden.ApiKey));
     }
 
     [Fact]

@@ -75,11 +75,15 @@ public class WorkspaceAppService : IWorkspaceAppService
     {
         var workspace = Find(id);
         CheckNameIsFree(input.Name, id);
-        Mapper.Update(input, workspace);
         var systemSettings = SystemWorkspaceOptions.SystemWorkspaces.FirstOrDefault(s => s.Name == workspace.Name);
+        Mapper.Update(input, workspace);
         if (workspace.IsSystem && !workspace.OverrideSystemConfiguration && systemSettings != null)
         {
-            Mapper.ApplyProviderSettings(systemSettings, workspace);
+            // The fields that the pages lock (IsProviderFieldDisabled) keep the configured values.
+            workspace.Provider = systemSettings.Provider;
+            workspace.ApiBaseUrl = systemSettings.ApiBaseUrl;
+            workspace.ModelName = systemSettings.ModelName;
+            workspace.ApiKey = systemSettings.ApiKey;
         }
 
         return GetAsync(id);
