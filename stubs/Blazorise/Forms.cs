@@ -175,12 +175,14 @@ public class TextInput : BaseInputComponent<string>
         if (MaxLength != null) builder.AddAttribute(11, "maxlength", MaxLength.Value);
         builder.AddAttribute(12, "value", CurrentValue);
         builder.AddAttribute(13, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => SetValueAsync(e.Value?.ToString() ?? string.Empty)));
-        if (Blur.HasDelegate) builder.AddAttribute(14, "onblur", Blur);
-        if (KeyPress.HasDelegate) builder.AddAttribute(15, "onkeypress", KeyPress);
-        if (KeyDown.HasDelegate) builder.AddAttribute(16, "onkeydown", KeyDown);
-        builder.AddElementReferenceCapture(17, r => ElementRef = r);
+        // Each key press reports the text (Blazorise's default Immediate), before a key handler reads it.
+        builder.AddAttribute(14, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, e => SetValueAsync(e.Value?.ToString() ?? string.Empty)));
+        if (Blur.HasDelegate) builder.AddAttribute(15, "onblur", Blur);
+        if (KeyPress.HasDelegate) builder.AddAttribute(16, "onkeypress", KeyPress);
+        if (KeyDown.HasDelegate) builder.AddAttribute(17, "onkeydown", KeyDown);
+        builder.AddElementReferenceCapture(18, r => ElementRef = r);
         builder.CloseElement();
-        builder.AddContent(18, Feedback);
+        builder.AddContent(19, Feedback);
     }
 }
 

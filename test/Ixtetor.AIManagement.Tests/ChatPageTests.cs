@@ -7,6 +7,7 @@ using Ixtetor.AIManagement.Workspaces;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop.Infrastructure;
+using Ixtetor.AIManagement.Blazor.Host.Components.Layout;
 using ChatPage = Ixtetor.AIManagement.Blazor.Pages.AIManagement.Chat.Chat;
 
 namespace Ixtetor.AIManagement.Tests;
@@ -63,11 +64,16 @@ public class ChatPageTests : PageTestBase
     private static void Button(IRenderedComponent<ChatPage> cut, string text) =>
         cut.FindAll("button").First(b => b.TextContent.Trim() == text).Click();
 
-    /// <summary>Types the new name into the chat's name box (opened by double click or the edit button) and presses Enter.</summary>
-    private static void TypeNameAndEnter(IRenderedComponent<ChatPage> cut, string newName)
+    /// <summary>The chat's name box (opened by double click or the edit button) shows the current name; types the new one key by key and presses Enter.</summary>
+    private static void TypeNameAndEnter(IRenderedComponent<ChatPage> cut, string currentName, string newName)
     {
-        cut.WaitForElement(".ai-management-chat-history .list-group-item input").Change(newName);
-        cut.Find(".ai-management-chat-history .list-group-item input").KeyPress(new KeyboardEventArgs { Key = "Enter" });
+        Assert.Equal(currentName, cut.WaitForElement(".ai-management-chat-history .list-group-item input").GetAttribute("value"));
+        for (var length = 1; length <= newName.Length; length++)
+        {
+            cut.Find(".ai-management-chat-history .list-group-item input").Input(newName[..length]);
+        }
+
+        cut.Find(".ai-management-chat-history .list-group-item input").KeyDown(new KeyboardEventArgs { Key = "Enter" });
         cut.WaitForAssertion(() => Assert.Equal([newName], ChatNames(cut)));
     }
 
@@ -99,9 +105,14 @@ public class ChatPageTests : PageTestBase
     [Fact]
     public void An_unknown_workspace_shows_the_error_and_no_chat()
     {
-        var cut = Render<ChatPage>(p => p.Add(c => c.WorkspaceName, "nowhere"));
+        var cut = Render<MainLayout>(p => p.Add(l => l.Body, body =>
+        {
+            body.OpenComponent<ChatPage>(0);
+            body.AddComponentParameter(1, nameof(ChatPage.WorkspaceName), "nowhere");
+            body.CloseComponent();
+        }));
 
-        Messages.WaitForAssertion(() => Assert.Equal("There is no workspace named nowhere.", Messages.Find(".ui-message .modal-body").TextContent));
+        cut.WaitForAssertion(() => Assert.Equal("There is no workspace named nowhere.", cut.Find(".ui-message .modal-body").TextContent));
         Assert.Empty(cut.FindAll(".chat-client-chat"));
         Assert.DoesNotContain(cut.FindAll("button"), b => b.TextContent.Trim() is "Settings" or "MCP servers");
     }
@@ -130,7 +141,7 @@ public class ChatPageTests : PageTestBase
     }
 
     [Fact]
-    public async Task New_chat_starts_another_and_selecting_a_chat_shows_its_messages_also_after_a_reload()
+    public async Task New_chat_starts_another_and_selecting_a_chat_shows_its_messages_also_after_a_reload_where_a_first_message_starts_a_listed_chat()
     {
         var (openAi, _) = await CreateWorkspaceAsync();
         using var _openAi = openAi;
@@ -148,6 +159,10 @@ public class ChatPageTests : PageTestBase
 
         var reloaded = RenderPage();
         reloaded.WaitForAssertion(() => Assert.Equal(["Second question", "First question"], ChatNames(reloaded)));
+        Send(reloaded, "Third question");
+        reloaded.WaitForAssertion(() => Assert.Equal(["Third question", "Second question", "First question"], ChatNames(reloaded)));
+        Assert.Contains("active", ChatItem(reloaded, "Third question").ClassList);
+        Assert.Equal(3, StoredChats().Count);
         ChatItem(reloaded, "Second question").Click();
         reloaded.WaitForAssertion(() => Assert.Contains("active", ChatItem(reloaded, "Second question").ClassList));
         reloaded.WaitForAssertion(() => Assert.Equal(["Second question"], Texts(reloaded, "user")));
@@ -163,11 +178,11 @@ public class ChatPageTests : PageTestBase
         Send(cut, "First question");
 
         cut.Find(".ai-management-chat-history span[title='Double-click to rename']").DoubleClick();
-        TypeNameAndEnter(cut, "Trip planning");
+        TypeNameAndEnter(cut, "First question", "Trip planning");
         Assert.Equal("Trip planning", Assert.Single(StoredChats()).Name);
 
         cut.Find(".ai-management-chat-history button[title='Rename']").Click();
-        TypeNameAndEnter(cut, "Holidays");
+        TypeNameAndEnter(cut, "Trip planning", "Holidays");
         Assert.Equal("Holidays", Assert.Single(StoredChats()).Name);
     }
 

@@ -72,6 +72,10 @@ public partial class Chat : AIManagementComponentBase
                 await SaveChatsAsync();
                 await InvokeAsync(StateHasChanged);
             }
+            else
+            {
+                await HandleFirstMessageAsync(args);
+            }
         }
     }
 

@@ -205,6 +205,7 @@ public partial class Chat : AIManagementComponentBase
     private async Task StartEditingChatNameAsync(string chatId, string currentName)
     {
         editingChatId = chatId;
+        editingChatName = currentName;
         editingTextInputRef?.Dispose();
         editingTextInputRef = new TextInput { Text = currentName, MaxLength = 50 };
         await InvokeAsync(StateHasChanged);
