@@ -88,6 +88,21 @@ public abstract class VcpCrudPageBase<TAppService, TGetOutputDto, TGetListOutput
         return string.IsNullOrEmpty(policyName) || await AuthorizationService.IsGrantedAsync(policyName);
     }
 
+    protected virtual Task CheckCreatePolicyAsync() => CheckPolicyAsync(CreatePolicyName);
+
+    protected virtual Task CheckUpdatePolicyAsync() => CheckPolicyAsync(UpdatePolicyName);
+
+    protected virtual Task CheckDeletePolicyAsync() => CheckPolicyAsync(DeletePolicyName);
+
+    /// Throws when the signed-in user lacks the policy (the callers show it through HandleErrorAsync).
+    private async Task CheckPolicyAsync(string? policyName)
+    {
+        if (!await IsGrantedOrNoPolicyAsync(policyName))
+        {
+            throw new UnauthorizedAccessException($"Authorization failed: the permission {policyName} is not granted.");
+        }
+    }
+
     protected virtual ValueTask SetBreadcrumbItemsAsync()
     {
         return ValueTask.CompletedTask;
@@ -127,16 +142,24 @@ public abstract class VcpCrudPageBase<TAppService, TGetOutputDto, TGetListOutput
 
     protected virtual async Task OpenCreateModalAsync()
     {
-        if (CreateValidationsRef != null)
+        try
         {
-            await CreateValidationsRef.ClearAll();
-        }
+            if (CreateValidationsRef != null)
+            {
+                await CreateValidationsRef.ClearAll();
+            }
 
-        NewEntity = new TCreateInput();
-        await InvokeAsync(StateHasChanged);
-        if (CreateModal != null)
+            await CheckCreatePolicyAsync();
+            NewEntity = new TCreateInput();
+            await InvokeAsync(StateHasChanged);
+            if (CreateModal != null)
+            {
+                await CreateModal.Show();
+            }
+        }
+        catch (Exception ex)
         {
-            await CreateModal.Show();
+            await HandleErrorAsync(ex);
         }
     }
 
@@ -155,6 +178,7 @@ public abstract class VcpCrudPageBase<TAppService, TGetOutputDto, TGetListOutput
                 return;
             }
 
+            await CheckCreatePolicyAsync();
             await AppService.CreateAsync(NewEntity);
             await GetEntitiesAsync();
             await CloseCreateModalAsync();
@@ -176,6 +200,7 @@ public abstract class VcpCrudPageBase<TAppService, TGetOutputDto, TGetListOutput
                 await EditValidationsRef.ClearAll();
             }
 
+            await CheckUpdatePolicyAsync();
             EditingEntityId = entity.Id;
             var entityDto = await AppService.GetAsync(EditingEntityId);
             EditingEntity = ObjectMapper.Map<TGetOutputDto, TUpdateInput>(entityDto);
@@ -205,6 +230,7 @@ public abstract class VcpCrudPageBase<TAppService, TGetOutputDto, TGetListOutput
                 return;
             }
 
+            await CheckUpdatePolicyAsync();
             await AppService.UpdateAsync(EditingEntityId, EditingEntity);
             await GetEntitiesAsync();
             await CloseEditModalAsync();
@@ -221,6 +247,7 @@ public abstract class VcpCrudPageBase<TAppService, TGetOutputDto, TGetListOutput
     {
         try
         {
+            await CheckDeletePolicyAsync();
             await AppService.DeleteAsync(entity.Id);
             await GetEntitiesAsync();
             await Notify.Success(L["SuccessfullyDeleted"]);

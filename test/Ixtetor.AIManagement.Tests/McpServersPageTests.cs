@@ -143,6 +143,6 @@ public class McpServersPageTests : PageTestBase
 
         OpenRowAction(cut, "broken", "Test connection");
         cut.WaitForAssertion(() => Assert.Contains("Connection failed", cut.Find(".modal").TextContent), TimeSpan.FromSeconds(30));
-        Assert.NotEmpty(cut.Find(".modal p.text-muted").TextContent);
+        Assert.Contains("'no-such-command-here'", cut.Find(".modal p.text-muted").TextContent);
     }
 }

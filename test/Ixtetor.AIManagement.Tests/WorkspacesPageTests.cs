@@ -254,7 +254,8 @@ public class WorkspacesPageTests : PageTestBase
     }
 }
 
-public class WorkspacesPageWithoutPermissionsTests() : PageTestBase("AIManagement.Workspaces.Playground", "AIManagement.WorkspaceDataSources", "AIManagement.Workspaces.Delete")
+public class WorkspacesPageWithoutPermissionsTests()
+    : PageTestBase("AIManagement.Workspaces.Playground", "AIManagement.WorkspaceDataSources", "AIManagement.Workspaces.Delete", "AIManagement.Workspaces.Create")
 {
     [Fact]
     public async Task Row_actions_are_hidden_without_their_permission()
@@ -265,6 +266,19 @@ public class WorkspacesPageWithoutPermissionsTests() : PageTestBase("AIManagemen
 
         cut.FindAll("tbody tr").Single(r => r.TextContent.Contains("docs")).QuerySelector(".dropdown-toggle")!.Click();
 
-        Assert.Equal(["Edit", "MCP servers", "Duplicate", "Manage permissions"], cut.FindAll(".dropdown-item").Select(i => i.TextContent));
+        Assert.Equal(["Edit", "MCP servers", "Manage permissions"], cut.FindAll(".dropdown-item").Select(i => i.TextContent));
+    }
+
+    [Fact]
+    public async Task New_workspace_is_refused_without_the_create_permission()
+    {
+        var cut = Render<WorkspacesPage>();
+        cut.WaitForAssertion(() => Assert.Single(cut.FindAll("tbody tr")));
+
+        cut.FindAll("button").First(b => b.TextContent.Trim() == "New workspace").Click();
+
+        Messages.WaitForAssertion(() => Assert.Contains("AIManagement.Workspaces.Create", Messages.Find(".ui-message .modal-body").TextContent));
+        Assert.Empty(cut.FindAll(".modal"));
+        Assert.Equal(1, (await Service<IWorkspaceAppService>().GetListAsync(new WorkspaceGetListInput())).TotalCount);
     }
 }

@@ -78,7 +78,14 @@ public class McpServerAppService : IMcpServerAppService
         }
         catch (Exception ex)
         {
-            return new McpServerTestConnectionResultDto { Success = false, ErrorMessage = ex.Message };
+            // The inner exceptions name the cause (e.g. a command that cannot be started).
+            var message = ex.Message;
+            for (var inner = ex.InnerException; inner != null; inner = inner.InnerException)
+            {
+                message += " " + inner.Message;
+            }
+
+            return new McpServerTestConnectionResultDto { Success = false, ErrorMessage = message };
         }
     }
 

@@ -159,6 +159,7 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
                 await CreateValidationsRef.ClearAll();
             }
 
+            await CheckCreatePolicyAsync();
             NewEntity = new WorkspaceCreateInput
             {
                 IsActive = true,
