@@ -174,9 +174,10 @@ public class TextInput : BaseInputComponent<string>
         builder.AddAttribute(10, "type", Role == TextRole.Password ? "password" : "text");
         if (MaxLength != null) builder.AddAttribute(11, "maxlength", MaxLength.Value);
         builder.AddAttribute(12, "value", CurrentValue);
-        builder.AddAttribute(13, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => SetValueAsync(e.Value?.ToString() ?? string.Empty)));
+        var report = EventCallback.Factory.Create<ChangeEventArgs>(this, e => SetValueAsync(e.Value?.ToString() ?? string.Empty));
+        builder.AddAttribute(13, "onchange", report);
         // Each key press reports the text (Blazorise's default Immediate), before a key handler reads it.
-        builder.AddAttribute(14, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, e => SetValueAsync(e.Value?.ToString() ?? string.Empty)));
+        builder.AddAttribute(14, "oninput", report);
         if (Blur.HasDelegate) builder.AddAttribute(15, "onblur", Blur);
         if (KeyPress.HasDelegate) builder.AddAttribute(16, "onkeypress", KeyPress);
         if (KeyDown.HasDelegate) builder.AddAttribute(17, "onkeydown", KeyDown);
