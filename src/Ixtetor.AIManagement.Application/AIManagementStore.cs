@@ -14,6 +14,9 @@ public class AIManagementStore
 
     public ConcurrentDictionary<Guid, WorkspaceDetailDto> Workspaces { get; } = new();
 
+    /// <summary>The configured name of each seeded system workspace, by workspace id; it outlives a rename.</summary>
+    public ConcurrentDictionary<Guid, string> SystemWorkspaceNames { get; } = new();
+
     /// <summary>The MCP server connections of the workspaces, by connection id.</summary>
     public ConcurrentDictionary<Guid, WorkspaceMcpServerDto> WorkspaceMcpServers { get; } = new();
 

@@ -227,8 +227,8 @@ public class MemoInput : BaseInputComponent<string>
 
 public class NumericInput<TValue> : BaseInputComponent<TValue>
 {
-    /// Accepted as given by the callers (e.g. "2"); only informational here.
-    [Parameter] public object? Decimals { get; set; }
+    /// The number of decimal places; only informational here.
+    [Parameter] public int Decimals { get; set; }
     [Parameter] public decimal? Step { get; set; }
 
     private Task OnChange(ChangeEventArgs e)

@@ -29,10 +29,15 @@ public class WorkspaceAppServiceTests
         update.OverrideSystemConfiguration = false;
         update.Name = "Renamed";
         var kept = await workspaces.UpdateAsync(system.Id, update);
+        workspaces = provider.GetRequiredService<IWorkspaceAppService>();
+        update.ModelName = "other";
+        var keptAfterRename = await workspaces.UpdateAsync(system.Id, update);
+        var list = await workspaces.GetListAsync(new WorkspaceGetListInput());
 
         Assert.Equal((true, "AIManagementHost"), (system.IsSystem, system.ApplicationName));
         Assert.Equal(("Renamed", "stand-in-chat", "http://127.0.0.1:5080/v1", "stand-in-key"), (kept.Name, kept.ModelName, kept.ApiBaseUrl, kept.ApiKey));
         Assert.Equal((0.2f, "edited-embedder"), (kept.Temperature, kept.EmbedderModelName));
+        Assert.Equal(("stand-in-chat", 1), (keptAfterRename.ModelName, list.TotalCount));
         Assert.Equal(("other", "http://127.0.0.1:1/v1", (string?)null), (overridden.ModelName, overridden.ApiBaseUrl, overridden.ApiKey));
     }
 

@@ -27,7 +27,7 @@ public class WorkspaceAppService : IWorkspaceAppService
     {
         lock (Store)
         {
-            foreach (var settings in SystemWorkspaceOptions.SystemWorkspaces.Where(s => Store.Workspaces.Values.All(w => w.Name != s.Name)))
+            foreach (var settings in SystemWorkspaceOptions.SystemWorkspaces.Where(s => !Store.SystemWorkspaceNames.Values.Contains(s.Name) && Store.Workspaces.Values.All(w => w.Name != s.Name)))
             {
                 var workspace = Mapper.ToDetail(settings);
                 workspace.Id = Guid.NewGuid();
@@ -35,6 +35,7 @@ public class WorkspaceAppService : IWorkspaceAppService
                 workspace.IsSystem = true;
                 workspace.ApplicationName = applicationName;
                 Store.Workspaces[workspace.Id] = workspace;
+                Store.SystemWorkspaceNames[workspace.Id] = settings.Name;
             }
         }
     }
@@ -75,7 +76,7 @@ public class WorkspaceAppService : IWorkspaceAppService
     {
         var workspace = Find(id);
         CheckNameIsFree(input.Name, id);
-        var systemSettings = SystemWorkspaceOptions.SystemWorkspaces.FirstOrDefault(s => s.Name == workspace.Name);
+        var systemSettings = SystemWorkspaceOptions.SystemWorkspaces.FirstOrDefault(s => s.Name == Store.SystemWorkspaceNames.GetValueOrDefault(id));
         Mapper.Update(input, workspace);
         if (workspace.IsSystem && !workspace.OverrideSystemConfiguration && systemSettings != null)
         {
@@ -92,6 +93,7 @@ public class WorkspaceAppService : IWorkspaceAppService
     public virtual Task DeleteAsync(Guid id)
     {
         Store.Workspaces.TryRemove(id, out _);
+        Store.SystemWorkspaceNames.TryRemove(id, out _);
         foreach (var connection in Store.WorkspaceMcpServers.Values.Where(c => c.WorkspaceId == id))
         {
             Store.WorkspaceMcpServers.TryRemove(connection.Id, out _);

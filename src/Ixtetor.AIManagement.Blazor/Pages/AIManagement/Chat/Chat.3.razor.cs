@@ -163,8 +163,8 @@ public partial class Chat
                                     __builder7.AddComponentParameter(89, "Flex", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Blazorise.IFluentFlex>((global::Blazorise.IFluentFlex)((global::Blazorise.IFluentFlexJustifyContent)global::Blazorise.Flex.AlignItems.Center).JustifyContent.Center));
                                     __builder7.AddComponentParameter(90, "Class", (object)"py-4 gap-2 text-muted");
                                     __builder7.AddAttribute(91, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
-                                        __builder8.OpenElement(92, "Spinner");
-                                        __builder8.AddAttribute(93, "Size", "Size.Small");
+                                        __builder8.OpenElement(92, "span");
+                                        __builder8.AddAttribute(93, "class", "spinner-border spinner-border-sm");
                                         __builder8.CloseElement();
                                         __builder8.AddMarkupContent(94, "\r\n                                ");
                                         __builder8.OpenComponent<global::Blazorise.Span>(95);
@@ -312,9 +312,8 @@ public partial class Chat
                             __builder5.AddComponentParameter(171, "Flex", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Blazorise.IFluentFlex>((global::Blazorise.IFluentFlex)((global::Blazorise.IFluentFlexJustifyContent)global::Blazorise.Flex.AlignItems.Center).JustifyContent.Center));
                             __builder5.AddComponentParameter(172, "Class", (object)"py-5 gap-2 text-muted");
                             __builder5.AddAttribute(173, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
-                                __builder6.OpenElement(174, "Spinner");
-                                __builder6.AddAttribute(175, "Color", "Color.Primary");
-                                __builder6.AddAttribute(176, "Size", "Size.Small");
+                                __builder6.OpenElement(174, "span");
+                                __builder6.AddAttribute(175, "class", "spinner-border spinner-border-sm text-primary");
                                 __builder6.CloseElement();
                                 __builder6.AddMarkupContent(177, "\r\n                        ");
                                 __builder6.OpenComponent<global::Blazorise.Span>(178);
@@ -742,7 +741,7 @@ public partial class Chat
                                                 __builder10.CloseComponent();
                                                 __builder10.AddMarkupContent(417, "\r\n                                            ");
                                                 __builder10.OpenComponent<global::Blazorise.NumericInput<global::System.Nullable<float>>>(418);
-                                                __builder10.AddComponentParameter(419, "Decimals", (object)"2");
+                                                __builder10.AddComponentParameter(419, "Decimals", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(2));
                                                 __builder10.AddComponentParameter(420, "Step", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<decimal>>(new decimal(1, 0, 0, false, 1)));
                                                 __builder10.AddComponentParameter(421, "Value", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<float>>(this.EditingEntity.Temperature));
                                                 __builder10.AddComponentParameter(422, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.Nullable<float>>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Nullable<float>>((object)this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.Nullable<float>>((object)this, __value => this.EditingEntity.Temperature = __value, this.EditingEntity.Temperature))));
@@ -1244,7 +1243,7 @@ public partial class Chat
                                     __builder5.CloseElement();
                                     __builder5.AddMarkupContent(692, "\r\n                                                        ");
                                     __builder5.OpenElement(693, "span");
-                                    __builder5.AddAttribute(694, "class", "badge " + transportBadgeColor.ToString().ToLower());
+                                    __builder5.AddAttribute(694, "class", "badge bg-" + transportBadgeColor.ToString().ToLower());
                                     __builder5.AddContent(695, GetTransportTypeDisplayName(mcpServer.McpServer.TransportType));
                                     __builder5.CloseElement();
                                     __builder5.CloseElement();

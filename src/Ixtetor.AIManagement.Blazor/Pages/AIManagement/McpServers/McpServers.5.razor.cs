@@ -59,9 +59,9 @@ public partial class McpServers : VcpCrudPageBase<
         {
             builder.OpenElement(850, "div");
             builder.AddAttribute(851, "class", "text-center py-5");
-            builder.OpenElement(852, "Spinner");
-            builder.AddAttribute(853, "Color", "Color.Primary");
-            builder.AddAttribute(854, "Style", "width: 3rem; height: 3rem;");
+            builder.OpenElement(852, "div");
+            builder.AddAttribute(853, "class", "spinner-border text-primary");
+            builder.AddAttribute(854, "style", "width: 3rem; height: 3rem;");
             builder.CloseElement();
             builder.OpenElement(856, "p");
             builder.AddAttribute(857, "class", "text-muted mt-3 mb-0");

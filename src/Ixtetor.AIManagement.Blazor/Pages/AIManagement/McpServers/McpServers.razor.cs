@@ -332,7 +332,7 @@ public partial class McpServers : VcpCrudPageBase
 
         try
         {
-            var jsonElement = JsonDocument.Parse(jsonString);
+            using var jsonElement = JsonDocument.Parse(jsonString);
             var options = new JsonSerializerOptions { WriteIndented = true };
 
             return JsonSerializer.Serialize(jsonElement, options);

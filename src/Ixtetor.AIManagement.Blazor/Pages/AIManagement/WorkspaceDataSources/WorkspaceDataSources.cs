@@ -1033,8 +1033,8 @@ public class WorkspaceDataSources : AIManagementComponentBase
                         {
                             if (IsUploading)
                             {
-                                b6.OpenElement(281, "Spinner");
-                                b6.AddAttribute(282, "Size", "Size.Small");
+                                b6.OpenElement(281, "span");
+                                b6.AddAttribute(282, "class", "spinner-border spinner-border-sm me-1");
                                 b6.CloseElement();
                             }
                             b6.AddContent(283, L["Upload"].Value);
@@ -1408,7 +1408,7 @@ public class WorkspaceDataSources : AIManagementComponentBase
                                                 b10.CloseComponent();
 
                                                 b10.OpenComponent<NumericInput<float?>>(512);
-                                                b10.AddComponentParameter(513, "Decimals", "2");
+                                                b10.AddComponentParameter(513, "Decimals", 2);
                                                 b10.AddComponentParameter(514, "Step", (decimal?)0.1m);
                                                 b10.AddComponentParameter(515, "Value", EditingEntity.Temperature);
                                                 b10.AddComponentParameter(516, "ValueChanged", EventCallback.Factory.Create<float?>(this, value => EditingEntity.Temperature = value));

@@ -30,7 +30,7 @@ public partial class Workspaces : VcpCrudPageBase<
         builder.AddAttribute(346, "ChildContent", (RenderFragment)RenderNewTemperatureLabel);
         builder.CloseComponent();
         builder.OpenComponent<NumericInput<float?>>(349);
-        builder.AddComponentParameter(350, "Decimals", "2");
+        builder.AddComponentParameter(350, "Decimals", 2);
         builder.AddComponentParameter(351, "Step", (decimal?)0.1m);
         builder.AddComponentParameter(352, "Value", NewEntity.Temperature);
         builder.AddComponentParameter(353, "ValueChanged", EventCallback.Factory.Create<float?>(this, SetNewTemperature));

@@ -160,7 +160,7 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
         builder.CloseComponent();
         builder.AddMarkupContent(798, "\r\n                                        ");
         builder.OpenComponent<NumericInput<float?>>(799);
-        builder.AddComponentParameter(800, "Decimals", "2");
+        builder.AddComponentParameter(800, "Decimals", 2);
         builder.AddComponentParameter(801, "Step", (decimal?)0.1m);
         builder.AddComponentParameter(802, "Value", EditingEntity.Temperature);
         builder.AddComponentParameter(803, "ValueChanged", EventCallback.Factory.Create<float?>(this, SetTemperature));

@@ -70,7 +70,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
         {
             try
             {
-                await AppService.UpdateMcpServerConnectionAsync(McpServerConnectionWorkspaceId, new WorkspaceMcpServerUpdateInput { McpServerId = mcpServerConnection.McpServerId, IsEnabled = true });
+                await AppService.UpdateMcpServerConnectionAsync(McpServerConnectionWorkspaceId, new WorkspaceMcpServerUpdateInput { McpServerId = mcpServerConnection.McpServerId, IsEnabled = mcpServerConnection.IsEnabled });
                 await Notify.Success(L["McpServerUpdated"]);
                 await LoadWorkspaceMcpServersAsync();
             }

@@ -48,7 +48,7 @@ public partial class Workspaces : VcpCrudPageBase<
             await AppService.UpdateMcpServerConnectionAsync(McpServerConnectionWorkspaceId, new WorkspaceMcpServerUpdateInput
             {
                 McpServerId = mcpServerConnection.McpServerId,
-                IsEnabled = false
+                IsEnabled = mcpServerConnection.IsEnabled
             });
 
             await Notify.Success(L["McpServerUpdated"]);
