@@ -30,7 +30,6 @@ public class WorkspaceAppServiceTests
         update.Name = "Renamed";
         var kept = await workspaces.UpdateAsync(system.Id, update);
         workspaces = provider.GetRequiredService<IWorkspaceAppService>();
-        update.ModelName = "other";
         var keptAfterRename = await workspaces.UpdateAsync(system.Id, update);
         var list = await workspaces.GetListAsync(new WorkspaceGetListInput());
 
