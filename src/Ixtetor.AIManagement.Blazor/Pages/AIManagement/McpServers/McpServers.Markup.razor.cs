@@ -14,7 +14,7 @@ using Ixtetor.Vcp.BlazoriseUI.Components;
 
 namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.McpServers;
 
-// The page's markup and the builders that the other pieces call but no piece holds.
+// The page's markup and the builders that the other partial files call.
 public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServerDetailDto, McpServerDto, Guid, McpServerGetListInput, McpServerCreateInput, McpServerUpdateInput>
 {
     protected override ValueTask SetToolbarItemsAsync()

@@ -13,7 +13,7 @@ using Ixtetor.Vcp.BlazoriseUI;
 
 namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces;
 
-// The builders and members that the other pieces and the markup call but no piece holds.
+// The builders and members that the other partial files and the markup call.
 public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, WorkspaceDetailDto, WorkspaceDto, Guid, WorkspaceGetListInput, WorkspaceCreateInput, WorkspaceUpdateInput>
 {
     [Inject]

@@ -1,4 +1,4 @@
-// The helpers that the Razor compiler generates for the pieces' generic components (SelectItem<TValue>).
+// The helpers that the Razor compiler generates for the page's generic components (SelectItem<TValue>).
 namespace __Blazor.Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces.Workspaces;
 
 internal static class TypeInference

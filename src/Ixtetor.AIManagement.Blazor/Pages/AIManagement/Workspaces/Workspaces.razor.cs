@@ -1,186 +1,412 @@
 using System;
-using System.Linq.Expressions;
 using Blazorise;
-using Blazorise.DataGrid;
-using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Rendering;
-using Microsoft.AspNetCore.Components.Web;
-using Microsoft.Extensions.Localization;
-using Ixtetor.AIManagement.Workspaces;
-using Ixtetor.AIManagement.Blazor;
-using Ixtetor.Vcp.BlazoriseUI;
-using Microsoft.JSInterop;
 using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Components;
+using Microsoft.JSInterop;
+using Ixtetor.Vcp;
+using Ixtetor.Vcp.Application.Dtos;
+using Ixtetor.Vcp.BlazoriseUI;
+using Ixtetor.Vcp.PermissionManagement.Blazor.Components;
+using System.Linq;
+using System.Threading.Tasks;
+using Ixtetor.AIManagement.Workspaces;
 
-namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
+namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces;
+
+/// <summary>
+/// Page component for managing AI workspaces.
+/// Provides CRUD and dynamic provider configuration.
+/// </summary>
+[Authorize("AIManagement.Workspaces")]
+public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, WorkspaceDetailDto, WorkspaceDto, Guid, WorkspaceGetListInput, WorkspaceCreateInput, WorkspaceUpdateInput>
 {
-    public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, WorkspaceDetailDto, WorkspaceDto, Guid, WorkspaceGetListInput, WorkspaceCreateInput, WorkspaceUpdateInput>
+    /// <summary>
+    /// JS runtime for browser clipboard access.
+    /// </summary>
+    [Inject]
+    protected IJSRuntime JsRuntime { get; set; } = default!;
+
+    /// <summary>
+    /// Validation reference for duplicate modal.
+    /// </summary>
+    protected Validations DuplicateValidationsRef = new();
+
+    /// <summary>
+    /// Modal reference for duplicating a workspace.
+    /// </summary>
+    protected Modal DuplicateModal { get; set; } = default!;
+
+    /// <summary>
+    /// Modal reference for managing permissions.
+    /// </summary>
+    protected ResourcePermissionManagementModal PermissionManagementModal { get; set; } = default!;
+
+    /// <summary>
+    /// The detail DTO for the workspace currently being edited.
+    /// </summary>
+    protected WorkspaceDetailDto EditingEntityDto { get; set; } = default!;
+
+    /// <summary>
+    /// The ID of the workspace being duplicated.
+    /// </summary>
+    protected Guid DuplicatingEntityId { get; set; }
+
+    /// <summary>
+    /// Whether the create modal API key is currently visible in plain text.
+    /// </summary>
+    protected bool ShowCreateApiKeyPassword { get; set; }
+
+    /// <summary>
+    /// Whether the edit modal API key is currently visible in plain text.
+    /// </summary>
+    protected bool ShowEditApiKeyPassword { get; set; }
+
+    /// <summary>
+    /// Whether the create modal embedder API key is currently visible in plain text.
+    /// </summary>
+    protected bool ShowCreateEmbedderApiKeyPassword { get; set; }
+
+    /// <summary>
+    /// Whether the edit modal embedder API key is currently visible in plain text.
+    /// </summary>
+    protected bool ShowEditEmbedderApiKeyPassword { get; set; }
+
+    /// <summary>
+    /// Application name retrieved from ApplicationInfoAccessor for use in duplicate operations.
+    /// </summary>
+    protected string ApplicationName { get; set; } = default!;
+
+    /// <summary>
+    /// Whether the current user has permission to access the Playground.
+    /// </summary>
+    protected bool HasPlaygroundPermission { get; set; }
+
+    /// <summary>
+    /// Whether the current user has permission to manage permissions.
+    /// </summary>
+    protected bool HasManagePermissionsPermission { get; set; }
+
+    /// <summary>
+    /// Whether the current user has permission to manage data sources.
+    /// </summary>
+    protected bool HasDataSourcesPermission { get; set; }
+
+    /// <summary>
+    /// Whether the Provider field should be disabled on the edit modal.
+    /// When a system workspace is being edited without the OverrideSystemConfiguration
+    /// flag enabled, the Provider cannot be changed.
+    /// </summary>
+    protected bool IsProviderFieldDisabled =>
+        EditingEntityDto?.IsSystem == true && !EditingEntity.OverrideSystemConfiguration;
+
+    /// <summary>
+    /// Gets or sets the modal reference for the MCP Server connection modal.
+    /// </summary>
+    protected Modal McpServerConnectionModal { get; set; } = default!;
+
+    /// <summary>
+    /// Gets or sets the modal reference for the select MCP Server modal.
+    /// </summary>
+    protected Modal SelectMcpServerModal { get; set; } = default!;
+
+    /// <summary>
+    /// Gets or sets the ID of the selected MCP Server.
+    /// </summary>
+    protected Guid SelectedMcpServerId { get; set; }
+
+    /// <summary>
+    /// Gets or sets whether the MCP Server connection is in progress.
+    /// </summary>
+    protected bool IsConnectingMcpServer { get; set; }
+
+    /// <summary>
+    /// Gets or sets the ID of the workspace being connected to an MCP Server.
+    /// </summary>
+    protected Guid McpServerConnectionWorkspaceId { get; set; }
+
+    /// <summary>
+    /// Gets or sets the name of the workspace being connected to an MCP Server.
+    /// </summary>
+    protected string McpServerConnectionWorkspaceName { get; set; } = string.Empty;
+
+    /// <summary>
+    /// Sets the application name from the ApplicationInfoAccessor.
+    /// </summary>
+    private void SetApplicationName()
     {
-        private void RenderCreateApiBaseUrlField(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<Field>(264);
-            builder.AddAttribute(265, "ChildContent", new RenderFragment(RenderCreateApiBaseUrlFieldContent));
-            builder.CloseComponent();
-        }
+        ApplicationName = ApplicationInfoAccessor.ApplicationName ?? string.Empty;
+    }
 
-        private void RenderCreateApiBaseUrlFieldContent(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<FieldLabel>(266);
-            builder.AddAttribute(267, "ChildContent", new RenderFragment(RenderCreateApiBaseUrlLabel));
-            builder.CloseComponent();
-            builder.AddMarkupContent(269, "\r\n                                        ");
-            builder.OpenComponent<TextInput>(270);
-            builder.AddComponentParameter(271, "Value", NewEntity.ApiBaseUrl);
-            builder.AddComponentParameter(272, "ValueChanged", EventCallback.Factory.Create<string>(this, SetCreateApiBaseUrl));
-            builder.AddComponentParameter(273, "ValueExpression", (Expression<Func<string>>)(() => NewEntity.ApiBaseUrl));
-            builder.AddAttribute(274, "Feedback", new RenderFragment(RenderCreateApiBaseUrlFeedback));
-            builder.CloseComponent();
-        }
+    /// <summary>
+    /// Sets breadcrumb items for navigation.
+    /// </summary>
+    protected override ValueTask SetBreadcrumbItemsAsync()
+    {
+        BreadcrumbItems.Add(new BreadcrumbItem(L["Menu:AIManagement"]));
+        BreadcrumbItems.Add(new BreadcrumbItem(L["Menu:Workspaces"]));
+        return base.SetBreadcrumbItemsAsync();
+    }
 
-        private void RenderCreateApiBaseUrlLabel(RenderTreeBuilder builder)
+    /// <summary>
+    /// Opens the create modal with cleared validations, default values, and dynamic provider loading.
+    /// </summary>
+    protected override async Task OpenCreateModalAsync()
+    {
+        try
         {
-            builder.AddContent(268, L["ApiBaseUrl"].Value);
-        }
-
-        private void SetCreateApiBaseUrl(string value)
-        {
-            NewEntity.ApiBaseUrl = value;
-        }
-
-        private void RenderCreateModelNameField(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<Field>(281);
-            builder.AddAttribute(282, "ChildContent", new RenderFragment(RenderCreateModelNameFieldContent));
-            builder.CloseComponent();
-        }
-
-        private void RenderCreateModelNameFieldContent(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<FieldLabel>(283);
-            builder.AddAttribute(284, "ChildContent", new RenderFragment(RenderCreateModelNameLabel));
-            builder.CloseComponent();
-            builder.AddMarkupContent(286, "\r\n                                        ");
-            builder.OpenComponent<TextInput>(287);
-            builder.AddComponentParameter(288, "Value", NewEntity.ModelName);
-            builder.AddComponentParameter(289, "ValueChanged", EventCallback.Factory.Create<string>(this, SetCreateModelName));
-            builder.AddComponentParameter(290, "ValueExpression", (Expression<Func<string>>)(() => NewEntity.ModelName));
-            builder.AddAttribute(291, "Feedback", new RenderFragment(RenderCreateModelNameFeedback));
-            builder.CloseComponent();
-        }
-
-        private void RenderCreateModelNameLabel(RenderTreeBuilder builder)
-        {
-            builder.AddContent(285, L["ModelName"].Value);
-        }
-
-        private void SetCreateModelName(string value)
-        {
-            NewEntity.ModelName = value;
-        }
-
-        private void RenderCreateModelNameFeedback(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<ValidationError>(292);
-            builder.AddAttribute(293, "ChildContent", new RenderFragment(errorBuilder =>
+            if (CreateValidationsRef != null)
             {
-                errorBuilder.AddContent(294, L["The {0} field is required.", L["ModelName"]].Value);
-            }));
-            builder.CloseComponent();
-        }
-
-        private void RenderCreateApiKeyField(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<Field>(299);
-            builder.AddAttribute(300, "ChildContent", new RenderFragment(RenderCreateApiKeyFieldContent));
-            builder.CloseComponent();
-        }
-
-        private void RenderCreateApiKeyFieldContent(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<FieldLabel>(301);
-            builder.AddAttribute(302, "ChildContent", new RenderFragment(RenderCreateApiKeyLabel));
-            builder.CloseComponent();
-            builder.AddMarkupContent(304, "\r\n                                        ");
-            builder.OpenComponent<Addons>(305);
-            builder.AddAttribute(306, "ChildContent", new RenderFragment(RenderCreateApiKeyAddons));
-            builder.CloseComponent();
-        }
-
-        private void RenderCreateApiKeyLabel(RenderTreeBuilder builder)
-        {
-            builder.AddContent(303, L["ApiKey"].Value);
-        }
-
-        private void RenderCreateApiKeyAddons(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<Addon>(307);
-            builder.AddComponentParameter(308, "AddonType", AddonType.Start);
-            builder.AddAttribute(309, "ChildContent", new RenderFragment(RenderCreateApiKeyInput));
-            builder.CloseComponent();
-            if (!string.IsNullOrEmpty(NewEntity.ApiKey))
-            {
-                builder.OpenComponent<Addon>(317);
-                builder.AddComponentParameter(318, "AddonType", AddonType.End);
-                builder.AddAttribute(319, "ChildContent", new RenderFragment(RenderCreateApiKeyCopyButton));
-                builder.CloseComponent();
+                await CreateValidationsRef.ClearAll();
             }
-            builder.OpenComponent<Addon>(327);
-            builder.AddComponentParameter(328, "AddonType", AddonType.End);
-            builder.AddAttribute(329, "ChildContent", new RenderFragment(RenderCreateApiKeyVisibilityButton));
-            builder.CloseComponent();
-        }
 
-        private void RenderCreateApiKeyInput(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<TextInput>(310);
-            builder.AddComponentParameter(311, "Role", ShowCreateApiKeyPassword ? TextRole.Text : TextRole.Password);
-            builder.AddComponentParameter(312, "Value", NewEntity.ApiKey);
-            builder.AddComponentParameter(313, "ValueChanged", EventCallback.Factory.Create<string>(this, SetCreateApiKey));
-            builder.AddComponentParameter(314, "ValueExpression", (Expression<Func<string>>)(() => NewEntity.ApiKey));
-            builder.AddAttribute(315, "Feedback", new RenderFragment(RenderCreateApiKeyFeedback));
-            builder.CloseComponent();
-        }
-
-        private void SetCreateApiKey(string value)
-        {
-            NewEntity.ApiKey = value;
-        }
-
-        private void RenderCreateApiKeyCopyButton(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<Button>(320);
-            builder.AddComponentParameter(321, "Color", Color.Primary);
-            builder.AddComponentParameter(322, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, CopyCreateApiKeyToClipboardAsync));
-            builder.AddComponentParameter(323, "Type", ButtonType.Button);
-            builder.AddAttribute(324, "ChildContent", new RenderFragment(iconBuilder =>
+            await CheckCreatePolicyAsync();
+            NewEntity = new WorkspaceCreateInput
             {
-                iconBuilder.OpenComponent<Icon>(325);
-                iconBuilder.AddComponentParameter(326, "Name", (object)IconName.Copy);
-                iconBuilder.CloseComponent();
-            }));
-            builder.CloseComponent();
-        }
+                IsActive = true,
+                EmbedderProvider = string.Empty,
+                VectorStoreProvider = string.Empty,
+            };
 
-        private void RenderCreateApiKeyVisibilityButton(RenderTreeBuilder builder)
-        {
-            builder.OpenComponent<Button>(330);
-            builder.AddComponentParameter(331, "Color", Color.Secondary);
-            builder.AddComponentParameter(332, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleCreateApiKeyPasswordVisibility));
-            builder.AddComponentParameter(333, "Type", ButtonType.Button);
-            builder.AddAttribute(334, "ChildContent", new RenderFragment(iconBuilder =>
+            CreateModalSelectedTab = "Basics";
+            ShowCreateApiKeyPassword = false;
+            ShowCreateEmbedderApiKeyPassword = false;
+            await GetProvidersAsync(string.Empty);
+            await GetEmbedderProvidersAsync();
+            await GetVectorStoreProvidersAsync();
+
+            await InvokeAsync(async () =>
             {
-                iconBuilder.OpenComponent<Icon>(335);
-                iconBuilder.AddComponentParameter(336, "Name", (object)(ShowCreateApiKeyPassword ? IconName.EyeSlash : IconName.Eye));
-                iconBuilder.CloseComponent();
-            }));
-            builder.CloseComponent();
+                StateHasChanged();
+                if (CreateModal != null)
+                {
+                    await CreateModal.Show();
+                }
+            });
         }
-
-        private void RenderCreateAdditionalField(RenderTreeBuilder builder)
+        catch (Exception ex)
         {
-            builder.OpenComponent<Field>(343);
-            builder.AddAttribute(344, "ChildContent", new RenderFragment(RenderNewTemperatureFieldContent));
-            builder.CloseComponent();
+            await HandleErrorAsync(ex);
+        }
+    }
+
+    /// <summary>
+    /// Opens the edit modal populated with the selected workspace's latest data.
+    /// </summary>
+    protected override async Task OpenEditModalAsync(WorkspaceDto entity)
+    {
+        try
+        {
+            if (EditValidationsRef != null)
+            {
+                await EditValidationsRef.ClearAll();
+            }
+
+            EditingEntityId = entity.Id;
+            EditingEntityDto = await AppService.GetAsync(EditingEntityId);
+            EditingEntity = ObjectMapper.Map<WorkspaceDetailDto, WorkspaceUpdateInput>(EditingEntityDto);
+
+            // Ensure providers are string.Empty so Blazorise sees a real (empty) value rather than null.
+            EditingEntity.EmbedderProvider ??= string.Empty;
+            EditingEntity.VectorStoreProvider ??= string.Empty;
+
+            EditModalSelectedTab = "Basics";
+            ShowEditApiKeyPassword = false;
+            ShowEditEmbedderApiKeyPassword = false;
+            await GetProvidersAsync(string.Empty);
+            await GetEmbedderProvidersAsync();
+            await GetVectorStoreProvidersAsync();
+            await GetDataSourceTagsAsync();
+
+            await InvokeAsync(async () =>
+            {
+                StateHasChanged();
+                if (EditModal != null)
+                {
+                    await EditModal.Show();
+                }
+            });
+        }
+        catch (Exception ex)
+        {
+            await HandleErrorAsync(ex);
+        }
+    }
+
+    /// <summary>
+    /// Retrieves the display message for delete confirmation.
+    /// </summary>
+    protected override string GetDeleteConfirmationMessage(WorkspaceDto entity)
+    {
+        return L["AreYouSureYouWantToDeleteThisWorkspace"];
+    }
+
+    /// <summary>
+    /// Fetches the list of available AI providers from the server.
+    /// Populates ProvidersData for Provider Autocomplete components.
+    /// </summary>
+    protected virtual async Task GetProvidersAsync(string? filter = null)
+    {
+        try
+        {
+            var providers = await AppService.GetProvidersAsync(new WorkspaceGetProvidersInput { Filter = filter });
+
+            ProvidersData = providers.Items.ToList();
+        }
+        catch (Exception ex)
+        {
+            await HandleErrorAsync(ex);
+        }
+    }
+
+    /// <summary>
+    /// Opens the duplicate modal with the specified workspace.
+    /// </summary>
+    protected virtual async Task OpenDuplicateModalAsync(WorkspaceDto entity)
+    {
+        try
+        {
+            if (DuplicateValidationsRef != null)
+            {
+                await DuplicateValidationsRef.ClearAll();
+            }
+
+            DuplicatingEntityId = entity.Id;
+            DuplicatingEntity = new WorkspaceDuplicateInput
+            {
+                Name = entity.Name + "_Copy"
+            };
+
+            await InvokeAsync(async () =>
+            {
+                StateHasChanged();
+                if (DuplicateModal != null)
+                {
+                    await DuplicateModal.Show();
+                }
+            });
+        }
+        catch (Exception ex)
+        {
+            await HandleErrorAsync(ex);
+        }
+    }
+
+    /// <summary>
+    /// Handles duplicate modal closing events.
+    /// </summary>
+    protected virtual Task ClosingDuplicateModal(ModalClosingEventArgs eventArgs)
+    {
+        eventArgs.Cancel = eventArgs.CloseReason == CloseReason.FocusLostClosing;
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Handles duplicate form submission.
+    /// </summary>
+    protected virtual async Task DuplicateWorkspaceAsync()
+    {
+        try
+        {
+            if (DuplicateValidationsRef != null && await DuplicateValidationsRef.ValidateAll())
+            {
+                await AppService.DuplicateAsync(DuplicatingEntityId, DuplicatingEntity);
+                await Message.Success(L["SuccessfullyDuplicated"]);
+                await GetEntitiesAsync();
+                await CloseDuplicateModalAsync();
+            }
+        }
+        catch (Exception ex)
+        {
+            await HandleErrorAsync(ex);
+        }
+    }
+
+    /// <summary>
+    /// Navigates to the chat playground page with the workspace name as a route parameter.
+    /// </summary>
+    protected virtual Task GoToChatPlaygroundAsync(WorkspaceDto entity)
+    {
+        NavigationManager.NavigateTo($"/ai-management/workspaces/{entity.Name}");
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Toggles visibility of the API key field in the create modal.
+    /// </summary>
+    protected virtual void ToggleCreateApiKeyPasswordVisibility()
+    {
+        ShowCreateApiKeyPassword = !ShowCreateApiKeyPassword;
+    }
+
+    /// <summary>
+    /// Toggles visibility of the API key field in the edit modal.
+    /// </summary>
+    protected virtual void ToggleEditApiKeyPasswordVisibility()
+    {
+        ShowEditApiKeyPassword = !ShowEditApiKeyPassword;
+    }
+
+    /// <summary>
+    /// Copies the entered create-modal API key to the clipboard.
+    /// </summary>
+    protected virtual async Task CopyCreateApiKeyToClipboardAsync()
+    {
+        if (!string.IsNullOrEmpty(NewEntity.ApiKey))
+        {
+            await JsRuntime.InvokeVoidAsync("navigator.clipboard.writeText", NewEntity.ApiKey);
+            await Notify.Success(L["Copied"]);
+        }
+    }
+
+    /// <summary>
+    /// Copies the entered edit-modal API key to the clipboard.
+    /// </summary>
+    protected virtual async Task CopyEditApiKeyToClipboardAsync()
+    {
+        if (!string.IsNullOrEmpty(EditingEntity.ApiKey))
+        {
+            await JsRuntime.InvokeVoidAsync("navigator.clipboard.writeText", EditingEntity.ApiKey);
+            await Notify.Success(L["Copied"]);
+        }
+    }
+
+    /// <summary>
+    /// Opens the permission management modal for the specified workspace.
+    /// </summary>
+    /// <param name="entity">Workspace entity.</param>
+    protected virtual async Task OpenManagePermissionsModalAsync(WorkspaceDto entity)
+    {
+        await PermissionManagementModal.OpenAsync(
+            "Ixtetor.AIManagement.Workspaces.Workspace",
+            entity.Id.ToString(),
+            entity.Name
+        );
+    }
+
+    /// <summary>
+    /// Navigates to the data source view filtered by the specified workspace.
+    /// </summary>
+    protected virtual Task ManageDataSourcesAsync(WorkspaceDto entity)
+    {
+        NavigationManager.NavigateTo($"/ai-management/workspaces/{entity.Id}/data-sources");
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Fetches the list of available Embedder providers from the server.
+    /// Populates EmbedderProvidersData for Autocomplete components.
+    /// </summary>
+    protected virtual async Task GetEmbedderProvidersAsync()
+    {
+        try
+        {
+            var providers = await AppService.GetEmbedderProvidersAsync();
+
+            EmbedderProvidersData = providers.Items.ToList();
+        }
+        catch (Exception ex)
+        {
+            await HandleErrorAsync(ex);
         }
     }
 }
