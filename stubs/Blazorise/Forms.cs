@@ -272,7 +272,7 @@ public class Check<TValue> : BaseInputComponent<TValue>
 
     private bool UsesChecked => CheckedChanged.HasDelegate || CheckedExpression != null;
     protected override TValue BoundValue => UsesChecked ? Checked : Value;
-    protected override LambdaExpression? BoundExpression => (LambdaExpression?)CheckedExpression ?? ValueExpression;
+    protected override LambdaExpression? BoundExpression => CheckedExpression ?? ValueExpression;
 
     protected override async Task RaiseValueChangedAsync(TValue value)
     {

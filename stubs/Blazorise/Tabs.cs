@@ -105,27 +105,3 @@ public class TabPanel : BaseComponent
         RenderElement(builder, "div", "tab-pane", selected ? "show active" : null);
     }
 }
-
-/// Simplest working form of the list/detail view used by the MainAdmin page: the grid on the left, the detail on the right.
-public class VerticalTabsView : BaseComponent
-{
-    [Parameter] public object? TabItem { get; set; }
-    [Parameter] public bool RequireMatchedSelectedItem { get; set; }
-    [Parameter] public RenderFragment? DataGridContent { get; set; }
-    [Parameter] public RenderFragment? DetailContent { get; set; }
-
-    protected override void BuildRenderTree(RenderTreeBuilder builder)
-    {
-        builder.OpenElement(0, "div");
-        AddCommonAttributes(builder, 1, "row");
-        builder.OpenElement(4, "div");
-        builder.AddAttribute(5, "class", "col-lg-8");
-        builder.AddContent(6, DataGridContent);
-        builder.CloseElement();
-        builder.OpenElement(7, "div");
-        builder.AddAttribute(8, "class", "col-lg-4");
-        builder.AddContent(9, DetailContent);
-        builder.CloseElement();
-        builder.CloseElement();
-    }
-}

@@ -42,7 +42,7 @@ public class EntityActions<TItem> : ComponentBase
         {
             dropdown.OpenComponent<DropdownToggle>(2);
             dropdown.AddComponentParameter(3, "Color", Color.Primary);
-            dropdown.AddComponentParameter(4, "Size", (Size?)Size.Small);
+            dropdown.AddComponentParameter(4, "Size", Size.Small);
             dropdown.AddAttribute(5, "ChildContent", (RenderFragment)(toggle => toggle.AddContent(6, UiLocalizer["Actions"].Value)));
             dropdown.CloseComponent();
             dropdown.OpenComponent<DropdownMenu>(7);

@@ -9,14 +9,14 @@ using ModelContextProtocol.Protocol;
 using ModelContextProtocol.Server;
 
 string? Arg(string name) => Array.IndexOf(args, name) is var i and >= 0 && i + 1 < args.Length ? args[i + 1] : null;
-static void Info(McpServerOptions o) => o.ServerInfo = new Implementation { Name = "McpStandIn", Version = "1.0.0" };
+static void SetServerInfo(McpServerOptions o) => o.ServerInfo = new Implementation { Name = "McpStandIn", Version = "1.0.0" };
 
 if (Arg("--http") is not { } url)
 {
     var host = Host.CreateApplicationBuilder();
     host.Logging.ClearProviders();
     host.Logging.AddConsole(o => o.LogToStandardErrorThreshold = LogLevel.Trace);
-    host.Services.AddMcpServer(Info).WithStdioServerTransport().WithTools<StandInTools>();
+    host.Services.AddMcpServer(SetServerInfo).WithStdioServerTransport().WithTools<StandInTools>();
     await host.Build().RunAsync();
     return;
 }
@@ -25,7 +25,7 @@ var web = WebApplication.CreateBuilder();
 web.WebHost.UseUrls(url);
 web.Logging.ClearProviders();
 web.Logging.AddConsole(o => o.LogToStandardErrorThreshold = LogLevel.Trace);
-web.Services.AddMcpServer(Info)
+web.Services.AddMcpServer(SetServerInfo)
     .WithHttpTransport(o =>
     {
         // 2.x defaults to stateless, which disables /sse; keep sessions for initialize-handshake clients.

@@ -108,8 +108,8 @@ app.MapPost("/v1/chat/completions", async (HttpContext context) =>
         }
         else
         {
-            var context_ = messages.Where(m => Role(m) is "system" or "developer").Select(m => Text(m["content"])).ToList();
-            text = "You said: " + user + (context_.Count > 0 ? "\nContext: " + string.Join(" ", context_) : "");
+            var systemTexts = messages.Where(m => Role(m) is "system" or "developer").Select(m => Text(m["content"])).ToList();
+            text = "You said: " + user + (systemTexts.Count > 0 ? "\nContext: " + string.Join(" ", systemTexts) : "");
         }
     }
 

@@ -72,9 +72,9 @@ public class ChatCompletionAppService : IChatCompletionAppService
     }
 
     /// <summary>
-    /// EXTENSION POINT (data sources): the chunks of the workspace's indexed data sources that answer the
-    /// question, to be found through the workspace's embedder and vector store. None for now; the chunks
-    /// returned here are given to the model as one system message after the system prompt.
+    /// The chunks of the workspace's indexed data sources closest to the question, found through the workspace's
+    /// embedder and vector store (none when the search fails); they are given to the model as one system message
+    /// after the system prompt.
     /// </summary>
     protected virtual async Task<IReadOnlyList<string>> GetContextChunksAsync(WorkspaceDetailDto workspace, string question, CancellationToken cancellationToken)
     {
