@@ -35,7 +35,7 @@ public partial class Workspaces : VcpCrudPageBase<
         builder.AddComponentParameter(352, "Value", NewEntity.Temperature);
         builder.AddComponentParameter(353, "ValueChanged", EventCallback.Factory.Create<float?>(this, SetNewTemperature));
         builder.AddComponentParameter(354, "ValueExpression", (Expression<Func<float?>>)(() => NewEntity.Temperature));
-        builder.AddAttribute(355, "Feedback", NewTemperatureFeedback);
+        builder.AddAttribute(355, "Feedback", (RenderFragment)BuildValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -66,7 +66,7 @@ public partial class Workspaces : VcpCrudPageBase<
         builder.AddComponentParameter(369, "Value", NewEntity.SystemPrompt);
         builder.AddComponentParameter(370, "ValueChanged", EventCallback.Factory.Create<string>(this, SetNewSystemPrompt));
         builder.AddComponentParameter(371, "ValueExpression", (Expression<Func<string>>)(() => NewEntity.SystemPrompt));
-        builder.AddAttribute(372, "Feedback", NewSystemPromptFeedback);
+        builder.AddAttribute(372, "Feedback", (RenderFragment)BuildValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -100,12 +100,12 @@ public partial class Workspaces : VcpCrudPageBase<
 
         builder.OpenComponent<Validation>(427);
         builder.AddComponentParameter(428, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(429, "ChildContent", (RenderFragment)RenderNewEmbedderThirdField);
+        builder.AddAttribute(429, "ChildContent", (RenderFragment)RenderNewEmbedderApiBaseUrlField);
         builder.CloseComponent();
 
         builder.OpenComponent<Validation>(443);
         builder.AddComponentParameter(444, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(445, "ChildContent", (RenderFragment)RenderNewEmbedderFourthField);
+        builder.AddAttribute(445, "ChildContent", (RenderFragment)RenderNewEmbedderApiKeyField);
         builder.CloseComponent();
     }
 
@@ -189,7 +189,7 @@ public partial class Workspaces : VcpCrudPageBase<
         builder.AddComponentParameter(421, "Value", NewEntity.EmbedderModelName);
         builder.AddComponentParameter(422, "ValueChanged", EventCallback.Factory.Create<string>(this, SetNewEmbedderModelName));
         builder.AddComponentParameter(423, "ValueExpression", (Expression<Func<string>>)(() => NewEntity.EmbedderModelName));
-        builder.AddAttribute(424, "Feedback", NewEmbedderModelNameFeedback);
+        builder.AddAttribute(424, "Feedback", (RenderFragment)BuildValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -203,10 +203,10 @@ public partial class Workspaces : VcpCrudPageBase<
         NewEntity.EmbedderModelName = value;
     }
 
-    private void RenderNewEmbedderThirdField(RenderTreeBuilder builder)
+    private void RenderNewEmbedderApiBaseUrlField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(430);
-        builder.AddAttribute(431, "ChildContent", (RenderFragment)RenderNewEmbedderThirdFieldContent);
+        builder.AddAttribute(431, "ChildContent", (RenderFragment)RenderNewEmbedderApiBaseUrlFieldContent);
         builder.CloseComponent();
     }
 }

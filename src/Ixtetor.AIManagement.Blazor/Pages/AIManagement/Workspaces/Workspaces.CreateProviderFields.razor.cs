@@ -33,7 +33,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
             builder.AddComponentParameter(271, "Value", NewEntity.ApiBaseUrl);
             builder.AddComponentParameter(272, "ValueChanged", EventCallback.Factory.Create<string>(this, SetCreateApiBaseUrl));
             builder.AddComponentParameter(273, "ValueExpression", (Expression<Func<string>>)(() => NewEntity.ApiBaseUrl));
-            builder.AddAttribute(274, "Feedback", new RenderFragment(RenderCreateApiBaseUrlFeedback));
+            builder.AddAttribute(274, "Feedback", new RenderFragment(BuildValidationErrorFeedback));
             builder.CloseComponent();
         }
 
@@ -137,7 +137,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
             builder.AddComponentParameter(312, "Value", NewEntity.ApiKey);
             builder.AddComponentParameter(313, "ValueChanged", EventCallback.Factory.Create<string>(this, SetCreateApiKey));
             builder.AddComponentParameter(314, "ValueExpression", (Expression<Func<string>>)(() => NewEntity.ApiKey));
-            builder.AddAttribute(315, "Feedback", new RenderFragment(RenderCreateApiKeyFeedback));
+            builder.AddAttribute(315, "Feedback", new RenderFragment(BuildValidationErrorFeedback));
             builder.CloseComponent();
         }
 
@@ -176,7 +176,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
             builder.CloseComponent();
         }
 
-        private void RenderCreateAdditionalField(RenderTreeBuilder builder)
+        private void RenderNewTemperatureField(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(343);
             builder.AddAttribute(344, "ChildContent", new RenderFragment(RenderNewTemperatureFieldContent));

@@ -105,7 +105,7 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
         builder.AddComponentParameter(760, "Value", EditingEntity.ApiKey);
         builder.AddComponentParameter(761, "ValueChanged", EventCallback.Factory.Create<string>(this, SetApiKey));
         builder.AddComponentParameter(762, "ValueExpression", (Expression<Func<string>>)(() => EditingEntity.ApiKey));
-        builder.AddAttribute(763, "Feedback", (RenderFragment)BuildApiKeyFeedback);
+        builder.AddAttribute(763, "Feedback", (RenderFragment)BuildValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -165,7 +165,7 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
         builder.AddComponentParameter(802, "Value", EditingEntity.Temperature);
         builder.AddComponentParameter(803, "ValueChanged", EventCallback.Factory.Create<float?>(this, SetTemperature));
         builder.AddComponentParameter(804, "ValueExpression", (Expression<Func<float?>>)(() => EditingEntity.Temperature));
-        builder.AddAttribute(805, "Feedback", (RenderFragment)BuildTemperatureFeedback);
+        builder.AddAttribute(805, "Feedback", (RenderFragment)BuildValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -179,10 +179,10 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
         EditingEntity.Temperature = value;
     }
 
-    private void BuildGenerationOptionField(RenderTreeBuilder builder)
+    private void BuildSystemPromptField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(811);
-        builder.AddAttribute(812, "ChildContent", (RenderFragment)RenderSystemPromptField);
+        builder.AddAttribute(812, "ChildContent", (RenderFragment)RenderSystemPromptFieldContent);
         builder.CloseComponent();
     }
 }

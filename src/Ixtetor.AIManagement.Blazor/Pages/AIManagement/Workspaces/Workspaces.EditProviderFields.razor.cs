@@ -45,7 +45,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
 
         private void RenderProviderSettings(RenderTreeBuilder builder)
         {
-            if ((EditingEntityDto as WorkspaceDto)?.IsSystem == true)
+            if (EditingEntityDto?.IsSystem == true)
             {
                 builder.OpenComponent<Field>(661);
                 builder.AddAttribute(662, "ChildContent", (RenderFragment)RenderOverrideSystemConfigurationCheck);
@@ -100,7 +100,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
             builder.AddMarkupContent(807, "\r\n                                ");
             builder.OpenComponent<Validation>(808);
             builder.AddComponentParameter(809, "MessageLocalizer", messageLocalizer);
-            builder.AddAttribute(810, "ChildContent", (RenderFragment)BuildGenerationOptionField);
+            builder.AddAttribute(810, "ChildContent", (RenderFragment)BuildSystemPromptField);
             builder.CloseComponent();
         }
 
@@ -210,7 +210,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
             builder.AddComponentParameter(717, "Value", EditingEntity.ApiBaseUrl);
             builder.AddComponentParameter(718, "ValueChanged", EventCallback.Factory.Create<string>(this, SetApiBaseUrl));
             builder.AddComponentParameter(719, "ValueExpression", (Expression<Func<string>>)(() => EditingEntity.ApiBaseUrl));
-            builder.AddAttribute(720, "Feedback", (RenderFragment)RenderApiBaseUrlFeedback);
+            builder.AddAttribute(720, "Feedback", (RenderFragment)BuildValidationErrorFeedback);
             builder.CloseComponent();
         }
 

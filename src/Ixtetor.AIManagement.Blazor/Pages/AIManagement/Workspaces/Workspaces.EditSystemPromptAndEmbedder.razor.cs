@@ -14,7 +14,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
 {
     public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, WorkspaceDetailDto, WorkspaceDto, System.Guid, WorkspaceGetListInput, WorkspaceCreateInput, WorkspaceUpdateInput>
     {
-        private void RenderSystemPromptField(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder10) {
+        private void RenderSystemPromptFieldContent(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder10) {
             __builder10.OpenComponent<global::Blazorise.FieldLabel>(813);
             __builder10.AddAttribute(814, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder11) => {
                 __builder11.AddContent(815, L["SystemPrompt"]);
@@ -27,7 +27,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
             __builder10.AddComponentParameter(819, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(EditingEntity.SystemPrompt));
             __builder10.AddComponentParameter(820, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<string>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => EditingEntity.SystemPrompt = __value, EditingEntity.SystemPrompt))));
             __builder10.AddComponentParameter(821, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<string>>>(() => EditingEntity.SystemPrompt));
-            __builder10.AddAttribute(822, "Feedback", (global::Microsoft.AspNetCore.Components.RenderFragment)SystemPromptFeedback);
+            __builder10.AddAttribute(822, "Feedback", (global::Microsoft.AspNetCore.Components.RenderFragment)BuildValidationErrorFeedback);
             __builder10.CloseComponent();
         }
 
@@ -101,7 +101,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
                     __builder10.AddComponentParameter(871, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(EditingEntity.EmbedderModelName));
                     __builder10.AddComponentParameter(872, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<string>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => EditingEntity.EmbedderModelName = __value, EditingEntity.EmbedderModelName))));
                     __builder10.AddComponentParameter(873, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<string>>>(() => EditingEntity.EmbedderModelName));
-                    __builder10.AddAttribute(874, "Feedback", (global::Microsoft.AspNetCore.Components.RenderFragment)EmbedderModelNameFeedback);
+                    __builder10.AddAttribute(874, "Feedback", (global::Microsoft.AspNetCore.Components.RenderFragment)BuildValidationErrorFeedback);
                     __builder10.CloseComponent();
                 }
                 ));
@@ -126,7 +126,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
                     __builder10.AddComponentParameter(887, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(EditingEntity.EmbedderApiBaseUrl));
                     __builder10.AddComponentParameter(888, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<string>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => EditingEntity.EmbedderApiBaseUrl = __value, EditingEntity.EmbedderApiBaseUrl))));
                     __builder10.AddComponentParameter(889, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<string>>>(() => EditingEntity.EmbedderApiBaseUrl));
-                    __builder10.AddAttribute(890, "Feedback", (global::Microsoft.AspNetCore.Components.RenderFragment)EmbedderApiBaseUrlFeedback);
+                    __builder10.AddAttribute(890, "Feedback", (global::Microsoft.AspNetCore.Components.RenderFragment)BuildValidationErrorFeedback);
                     __builder10.CloseComponent();
                 }
                 ));

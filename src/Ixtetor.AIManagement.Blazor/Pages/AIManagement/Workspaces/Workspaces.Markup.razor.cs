@@ -23,18 +23,6 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
     protected List<string> DataSourceTags { get; set; } = new();
     protected string RulesAddedText => $"{EditingEntity.Rules.Count} {L["Rules"]}";
 
-    private RenderFragment RenderCreateApiBaseUrlFeedback => BuildValidationErrorFeedback;
-    private RenderFragment RenderCreateApiKeyFeedback => BuildValidationErrorFeedback;
-    private RenderFragment NewTemperatureFeedback => BuildValidationErrorFeedback;
-    private RenderFragment NewSystemPromptFeedback => BuildValidationErrorFeedback;
-    private RenderFragment NewEmbedderModelNameFeedback => BuildValidationErrorFeedback;
-    private RenderFragment RenderApiBaseUrlFeedback => BuildValidationErrorFeedback;
-    private RenderFragment BuildApiKeyFeedback => BuildValidationErrorFeedback;
-    private RenderFragment BuildTemperatureFeedback => BuildValidationErrorFeedback;
-    private RenderFragment SystemPromptFeedback => BuildValidationErrorFeedback;
-    private RenderFragment EmbedderModelNameFeedback => BuildValidationErrorFeedback;
-    private RenderFragment EmbedderApiBaseUrlFeedback => BuildValidationErrorFeedback;
-
     private void BuildValidationErrorFeedback(RenderTreeBuilder builder)
     {
         builder.OpenComponent<ValidationError>(0);
@@ -117,19 +105,19 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
         BuildValidatedField(builder, 264, false, null, RenderCreateApiBaseUrlFieldContent);
         BuildValidatedField(builder, 281, true, ValidationRule.IsNotEmpty, RenderCreateModelNameFieldContent);
         BuildValidatedField(builder, 299, false, null, RenderCreateApiKeyFieldContent);
-        RenderCreateAdditionalField(builder);
+        RenderNewTemperatureField(builder);
         RenderNewSystemPromptField(builder);
     }
 
-    private void RenderNewEmbedderThirdFieldContent(RenderTreeBuilder builder)
+    private void RenderNewEmbedderApiBaseUrlFieldContent(RenderTreeBuilder builder)
     {
         BuildTextField(builder, L["EmbedderApiBaseUrl"], NewEntity.EmbedderApiBaseUrl, value => NewEntity.EmbedderApiBaseUrl = value, () => NewEntity.EmbedderApiBaseUrl);
     }
 
-    private void RenderNewEmbedderFourthField(RenderTreeBuilder builder)
+    private void RenderNewEmbedderApiKeyField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(446);
-        builder.AddAttribute(447, "ChildContent", (RenderFragment)(field => BuildApiKeyAddons(field, L["EmbedderApiKey"], NewEntity.EmbedderApiKey, value => NewEntity.EmbedderApiKey = value,
+        builder.AddAttribute(447, "ChildContent", (RenderFragment)(field => BuildApiKeyLabelAndAddons(field, L["EmbedderApiKey"], NewEntity.EmbedderApiKey, value => NewEntity.EmbedderApiKey = value,
             () => NewEntity.EmbedderApiKey, ShowCreateEmbedderApiKeyPassword, ToggleCreateEmbedderApiKeyPasswordVisibility, CopyCreateEmbedderApiKeyToClipboardAsync, false)));
         builder.CloseComponent();
     }
@@ -261,7 +249,7 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
         builder.CloseComponent();
     }
 
-    private void BuildApiKeyAddons(RenderTreeBuilder builder, string label, string? value, Action<string> setValue, Expression<Func<string>> valueExpression,
+    private void BuildApiKeyLabelAndAddons(RenderTreeBuilder builder, string label, string? value, Action<string> setValue, Expression<Func<string>> valueExpression,
         bool shown, Action toggle, Func<Task> copy, bool disabled)
     {
         builder.OpenComponent<FieldLabel>(0);

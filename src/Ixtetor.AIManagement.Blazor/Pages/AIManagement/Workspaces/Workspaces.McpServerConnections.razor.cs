@@ -160,13 +160,12 @@ public partial class Workspaces : VcpCrudPageBase<
         {
             SelectedMcpServerId = Guid.Empty;
             IsConnectingMcpServer = false;
-            var mcpServerAppService = McpServerAppService;
             var input = new McpServerGetListInput
             {
                 MaxResultCount = 1000,
                 IsActive = true
             };
-            var mcpServers = await mcpServerAppService.GetListAsync(input);
+            var mcpServers = await McpServerAppService.GetListAsync(input);
             var connectedMcpServerIds = WorkspaceMcpServers.Select(x => x.McpServerId).ToHashSet();
             AvailableMcpServers = mcpServers.Items.Where(x => !connectedMcpServerIds.Contains(x.Id)).ToList();
 

@@ -72,7 +72,7 @@ public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, Workspac
     protected bool ShowEditEmbedderApiKeyPassword { get; set; }
 
     /// <summary>
-    /// Application name retrieved from ApplicationInfoAccessor for use in duplicate operations.
+    /// Application name retrieved from ApplicationInfoAccessor; of the system workspaces, only those of this application offer the Playground.
     /// </summary>
     protected string ApplicationName { get; set; } = default!;
 
