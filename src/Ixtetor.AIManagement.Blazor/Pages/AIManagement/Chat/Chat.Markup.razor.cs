@@ -505,7 +505,7 @@ public partial class Chat
                                     __builder7.OpenComponent<global::Blazorise.TabPanel>(282);
                                     __builder7.AddComponentParameter(283, "Name", (object)"AIProvider");
                                     __builder7.AddAttribute(284, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
-                                        if ((this.EditingEntityDto as global::Ixtetor.AIManagement.Workspaces.WorkspaceDto)?.IsSystem == true)
+                                        if (this.EditingEntityDto?.IsSystem == true)
                                         {
                                             __builder8.OpenComponent<global::Blazorise.Field>(285);
                                             __builder8.AddAttribute(286, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
@@ -742,7 +742,7 @@ public partial class Chat
                                                 __builder10.AddMarkupContent(417, "\r\n                                            ");
                                                 __builder10.OpenComponent<global::Blazorise.NumericInput<global::System.Nullable<float>>>(418);
                                                 __builder10.AddComponentParameter(419, "Decimals", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(2));
-                                                __builder10.AddComponentParameter(420, "Step", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<decimal>>(new decimal(1, 0, 0, false, 1)));
+                                                __builder10.AddComponentParameter(420, "Step", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<decimal>>(0.1m));
                                                 __builder10.AddComponentParameter(421, "Value", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<float>>(this.EditingEntity.Temperature));
                                                 __builder10.AddComponentParameter(422, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.Nullable<float>>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Nullable<float>>((object)this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.Nullable<float>>((object)this, __value => this.EditingEntity.Temperature = __value, this.EditingEntity.Temperature))));
                                                 __builder10.AddComponentParameter(423, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.Nullable<float>>>>(() => this.EditingEntity.Temperature));
@@ -1012,7 +1012,7 @@ public partial class Chat
                                                 __builder10.CloseComponent();
                                                 __builder10.AddMarkupContent(567, "\r\n                                            ");
                                                 __builder10.OpenComponent<global::Blazorise.Select<string>>(568);
-                                                __builder10.AddComponentParameter(569, "Disabled", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((this.EditingEntityDto as global::Ixtetor.AIManagement.Workspaces.WorkspaceDto)?.IsSystem == true));
+                                                __builder10.AddComponentParameter(569, "Disabled", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(this.EditingEntityDto?.IsSystem == true));
                                                 __builder10.AddComponentParameter(570, "Value", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(this.EditingEntity.VectorStoreProvider));
                                                 __builder10.AddComponentParameter(571, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<string>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>((object)this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<string>((object)this, __value => this.EditingEntity.VectorStoreProvider = __value, this.EditingEntity.VectorStoreProvider))));
                                                 __builder10.AddComponentParameter(572, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<string>>>(() => this.EditingEntity.VectorStoreProvider));
@@ -1379,7 +1379,7 @@ public partial class Chat
                                     McpServerTransportType.StreamableHttp => "fa-globe",
                                     _ => "fa-server"
                                 };
-                                var transportBadgeColor = mcpServer.TransportType switch
+                                var transportBadgeClass = mcpServer.TransportType switch
                                 {
                                     McpServerTransportType.Stdio => "bg-info",
                                     McpServerTransportType.Sse => "bg-warning text-dark",
@@ -1411,7 +1411,7 @@ public partial class Chat
                                 __builder4.CloseElement();
                                 __builder4.AddMarkupContent(843, "\r\n                                        ");
                                 __builder4.OpenElement(844, "span");
-                                __builder4.AddAttribute(845, "class", "badge " + transportBadgeColor);
+                                __builder4.AddAttribute(845, "class", "badge " + transportBadgeClass);
                                 __builder4.AddContent(846, GetTransportTypeDisplayName(mcpServer.TransportType));
                                 __builder4.CloseElement();
                                 __builder4.CloseElement();

@@ -21,7 +21,6 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Chat
         [Inject] private IMcpServerAppService McpServerAppService { get; set; } = default!;
         [Inject] private Ixtetor.AIManagement.Workspaces.IWorkspaceAppService WorkspaceAppService { get; set; } = default!;
 
-        // --- State ---
         // --- Chat State ---
         private List<ChatListItem> chatList = new List<ChatListItem>();
         private bool isInitializingChat = true;

@@ -14,7 +14,7 @@ using Ixtetor.AIManagement.McpServers;
 using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.BlazoriseUI;
 using Ixtetor.Vcp.AspNetCore.Components.Web;
-using Text_Json = System.Text.Json;
+using System.Text.Json;
 
 namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Chat;
 
@@ -55,7 +55,7 @@ public partial class Chat : AIManagementComponentBase
     protected Guid SelectedMcpServerId { get; set; }
     protected bool IsConnectingMcpServer { get; set; }
 
-    protected bool IsProviderFieldDisabled => (EditingEntityDto as WorkspaceDto)?.IsSystem == true && EditingEntity.OverrideSystemConfiguration != true;
+    protected bool IsProviderFieldDisabled => EditingEntityDto?.IsSystem == true && !EditingEntity.OverrideSystemConfiguration;
 
     protected override async Task OnInitializedAsync()
     {
@@ -112,7 +112,7 @@ public partial class Chat : AIManagementComponentBase
         {
             try
             {
-                var items = Text_Json.JsonSerializer.Deserialize<List<ChatListItem>>(chatListJson) ?? new List<ChatListItem>();
+                var items = JsonSerializer.Deserialize<List<ChatListItem>>(chatListJson) ?? new List<ChatListItem>();
                 chatList = new List<ChatListItem>(items.Count);
                 var needsSave = false;
 
@@ -156,7 +156,7 @@ public partial class Chat : AIManagementComponentBase
         var key = GetChatListKey();
 
         var persistedItems = chatList.Where(c => c.IsPersisted && !string.IsNullOrWhiteSpace(c.Id)).ToList();
-        var chatListJson = Text_Json.JsonSerializer.Serialize(persistedItems);
+        var chatListJson = JsonSerializer.Serialize(persistedItems);
 
         await SaveToLocalStorageAsync(key, chatListJson);
     }

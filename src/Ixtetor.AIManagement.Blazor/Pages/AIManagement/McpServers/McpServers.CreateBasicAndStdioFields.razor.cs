@@ -25,7 +25,7 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         builder.AddComponentParameter(169, "Value", NewEntity.Name);
         builder.AddComponentParameter(170, "ValueChanged", EventCallback.Factory.Create<string>(this, value => NewEntity.Name = value));
         builder.AddComponentParameter(171, "ValueExpression", (Expression<Func<string>>)(() => NewEntity.Name));
-        builder.AddAttribute(172, "Feedback", (RenderFragment)RenderNameFeedback);
+        builder.AddAttribute(172, "Feedback", (RenderFragment)BuildValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -114,15 +114,15 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         builder.CloseComponent();
         builder.AddMarkupContent(260, "\r\n                                    ");
         builder.OpenComponent<Field>(261);
-        builder.AddAttribute(262, "ChildContent", (RenderFragment)RenderCreateStdioSecondField);
+        builder.AddAttribute(262, "ChildContent", (RenderFragment)RenderCreateArgumentsField);
         builder.CloseComponent();
         builder.AddMarkupContent(274, "\r\n                                    ");
         builder.OpenComponent<Field>(275);
-        builder.AddAttribute(276, "ChildContent", (RenderFragment)RenderCreateStdioThirdField);
+        builder.AddAttribute(276, "ChildContent", (RenderFragment)RenderCreateWorkingDirectoryField);
         builder.CloseComponent();
         builder.AddMarkupContent(285, "\r\n                                    ");
         builder.OpenComponent<Field>(286);
-        builder.AddAttribute(287, "ChildContent", (RenderFragment)RenderCreateStdioFourthField);
+        builder.AddAttribute(287, "ChildContent", (RenderFragment)RenderCreateEnvironmentVariablesField);
         builder.CloseComponent();
     }
 

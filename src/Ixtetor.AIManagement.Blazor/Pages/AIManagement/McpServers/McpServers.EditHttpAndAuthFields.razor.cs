@@ -47,8 +47,7 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         EditingEntity.Headers = value;
     }
 
-    // Custom Modal Content
-    private void OnEditAuthTypeModalContent(RenderTreeBuilder builder)
+    private void BuildEditAuthenticationFields(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(700);
         builder.AddAttribute(701, "ChildContent", (RenderFragment)BuildEditAuthTypeField);
@@ -63,10 +62,10 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         if (EditingEntity.AuthType == McpServerAuthType.Custom)
         {
             builder.OpenComponent<Field>(766);
-            builder.AddAttribute(767, "ChildContent", (RenderFragment)BuildEditCustomAuthFirstField);
+            builder.AddAttribute(767, "ChildContent", (RenderFragment)BuildEditCustomAuthHeaderNameField);
             builder.CloseComponent();
             builder.OpenComponent<Field>(777);
-            builder.AddAttribute(778, "ChildContent", (RenderFragment)BuildEditCustomAuthSecondField);
+            builder.AddAttribute(778, "ChildContent", (RenderFragment)BuildEditCustomAuthHeaderValueField);
             builder.CloseComponent();
         }
     }

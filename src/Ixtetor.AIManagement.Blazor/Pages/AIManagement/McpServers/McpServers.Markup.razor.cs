@@ -149,7 +149,7 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         CreateValidationsRef = (Validations)value;
     }
 
-    private void RenderNameFeedback(RenderTreeBuilder builder)
+    private void BuildValidationErrorFeedback(RenderTreeBuilder builder)
     {
         builder.OpenComponent<ValidationError>(173);
         builder.CloseComponent();
@@ -160,17 +160,17 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         BuildRequiredTextField(builder, 249, L["Command"], NewEntity.Command, value => NewEntity.Command = value, () => NewEntity.Command);
     }
 
-    private void RenderCreateStdioSecondField(RenderTreeBuilder builder)
+    private void RenderCreateArgumentsField(RenderTreeBuilder builder)
     {
         BuildTextField(builder, 263, L["Arguments"], L["ArgumentsTooltip"], NewEntity.Arguments, value => NewEntity.Arguments = value, () => NewEntity.Arguments);
     }
 
-    private void RenderCreateStdioThirdField(RenderTreeBuilder builder)
+    private void RenderCreateWorkingDirectoryField(RenderTreeBuilder builder)
     {
         BuildTextField(builder, 277, L["WorkingDirectory"], null, NewEntity.WorkingDirectory, value => NewEntity.WorkingDirectory = value, () => NewEntity.WorkingDirectory);
     }
 
-    private void RenderCreateStdioFourthField(RenderTreeBuilder builder)
+    private void RenderCreateEnvironmentVariablesField(RenderTreeBuilder builder)
     {
         BuildMemoField(builder, 288, L["EnvironmentVariables"], L["EnvironmentVariablesTooltip"], NewEntity.EnvironmentVariables, value => NewEntity.EnvironmentVariables = value, () => NewEntity.EnvironmentVariables);
     }
@@ -257,7 +257,7 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         else
         {
             FormModalRendering.BuildTabPanel(builder, "HttpConfiguration", BuildEditHttpConfigurationFields);
-            FormModalRendering.BuildTabPanel(builder, "Authentication", OnEditAuthTypeModalContent);
+            FormModalRendering.BuildTabPanel(builder, "Authentication", BuildEditAuthenticationFields);
         }
     }
 
@@ -377,12 +377,12 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         builder.CloseComponent();
     }
 
-    private void BuildEditCustomAuthFirstField(RenderTreeBuilder builder)
+    private void BuildEditCustomAuthHeaderNameField(RenderTreeBuilder builder)
     {
         BuildTextField(builder, 768, L["CustomAuthHeaderName"], null, EditingEntity.CustomAuthHeaderName, value => EditingEntity.CustomAuthHeaderName = value, () => EditingEntity.CustomAuthHeaderName);
     }
 
-    private void BuildEditCustomAuthSecondField(RenderTreeBuilder builder)
+    private void BuildEditCustomAuthHeaderValueField(RenderTreeBuilder builder)
     {
         BuildTextField(builder, 779, L["CustomAuthHeaderValue"], null, EditingEntity.CustomAuthHeaderValue, value => EditingEntity.CustomAuthHeaderValue = value, () => EditingEntity.CustomAuthHeaderValue);
     }
@@ -418,7 +418,7 @@ public partial class McpServers : VcpCrudPageBase<IMcpServerAppService, McpServe
         builder.AddComponentParameter(sequence + 4, "Value", value);
         builder.AddComponentParameter(sequence + 5, "ValueChanged", EventCallback.Factory.Create(this, setValue));
         builder.AddComponentParameter(sequence + 6, "ValueExpression", valueExpression);
-        builder.AddAttribute(sequence + 7, "Feedback", (RenderFragment)RenderNameFeedback);
+        builder.AddAttribute(sequence + 7, "Feedback", (RenderFragment)BuildValidationErrorFeedback);
         builder.CloseComponent();
     }
 

@@ -332,10 +332,10 @@ public partial class McpServers : VcpCrudPageBase
 
         try
         {
-            using var jsonElement = JsonDocument.Parse(jsonString);
+            using var document = JsonDocument.Parse(jsonString);
             var options = new JsonSerializerOptions { WriteIndented = true };
 
-            return JsonSerializer.Serialize(jsonElement, options);
+            return JsonSerializer.Serialize(document, options);
         }
         catch
         {

@@ -453,8 +453,7 @@ public class WorkspaceDataSources : AIManagementComponentBase
             if (valid && Workspace != null)
             {
                 await WorkspaceAppService.UpdateAsync(Workspace.Id, EditingEntity);
-                var updatedWorkspace = await WorkspaceAppService.GetAsync(WorkspaceId);
-                Workspace = updatedWorkspace;
+                Workspace = await WorkspaceAppService.GetAsync(WorkspaceId);
                 await CloseSettingsModalAsync();
                 await Notify.Success(L["SavedSuccessfully"]);
             }
