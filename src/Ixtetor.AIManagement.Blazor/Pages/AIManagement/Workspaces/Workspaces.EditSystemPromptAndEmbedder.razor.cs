@@ -14,28 +14,28 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
 {
     public partial class Workspaces : VcpCrudPageBase<IWorkspaceAppService, WorkspaceDetailDto, WorkspaceDto, System.Guid, WorkspaceGetListInput, WorkspaceCreateInput, WorkspaceUpdateInput>
     {
-        private void RenderSystemPromptFieldContent(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder10) {
-            __builder10.OpenComponent<global::Blazorise.FieldLabel>(813);
-            __builder10.AddAttribute(814, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder11) => {
+        private void RenderSystemPromptFieldContent(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder) {
+            builder.OpenComponent<global::Blazorise.FieldLabel>(813);
+            builder.AddAttribute(814, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder11) => {
                 __builder11.AddContent(815, L["SystemPrompt"]);
             }
             ));
-            __builder10.CloseComponent();
-            __builder10.AddMarkupContent(816, "\r\n                                        ");
-            __builder10.OpenComponent<global::Blazorise.MemoInput>(817);
-            __builder10.AddComponentParameter(818, "Rows", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<int>>(5));
-            __builder10.AddComponentParameter(819, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(EditingEntity.SystemPrompt));
-            __builder10.AddComponentParameter(820, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<string>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => EditingEntity.SystemPrompt = __value, EditingEntity.SystemPrompt))));
-            __builder10.AddComponentParameter(821, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<string>>>(() => EditingEntity.SystemPrompt));
-            __builder10.AddAttribute(822, "Feedback", (global::Microsoft.AspNetCore.Components.RenderFragment)BuildValidationErrorFeedback);
-            __builder10.CloseComponent();
+            builder.CloseComponent();
+            builder.AddMarkupContent(816, "\r\n                                        ");
+            builder.OpenComponent<global::Blazorise.MemoInput>(817);
+            builder.AddComponentParameter(818, "Rows", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<int>>(5));
+            builder.AddComponentParameter(819, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(EditingEntity.SystemPrompt));
+            builder.AddComponentParameter(820, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<string>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => EditingEntity.SystemPrompt = __value, EditingEntity.SystemPrompt))));
+            builder.AddComponentParameter(821, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<string>>>(() => EditingEntity.SystemPrompt));
+            builder.AddAttribute(822, "Feedback", (global::Microsoft.AspNetCore.Components.RenderFragment)BuildValidationErrorFeedback);
+            builder.CloseComponent();
         }
 
-        private void RenderEmbedderSettings(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder8) {
-            __builder8.OpenComponent<global::Blazorise.Alert>(828);
-            __builder8.AddComponentParameter(829, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Blazorise.Color>(global::Blazorise.Color.Info));
-            __builder8.AddComponentParameter(830, "Visible", true);
-            __builder8.AddAttribute(831, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
+        private void RenderEmbedderSettings(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder) {
+            builder.OpenComponent<global::Blazorise.Alert>(828);
+            builder.AddComponentParameter(829, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Blazorise.Color>(global::Blazorise.Color.Info));
+            builder.AddComponentParameter(830, "Visible", true);
+            builder.AddAttribute(831, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                 __builder9.OpenComponent<global::Blazorise.AlertMessage>(832);
                 __builder9.AddAttribute(833, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder10) => {
                     __builder10.AddContent(834, L["EmbedderTooltip"]);
@@ -44,11 +44,11 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
                 __builder9.CloseComponent();
             }
             ));
-            __builder8.CloseComponent();
-            __builder8.AddMarkupContent(835, "\r\n                                ");
-            __builder8.OpenComponent<global::Blazorise.Validation>(836);
-            __builder8.AddComponentParameter(837, "MessageLocalizer", (global::System.Func<string, global::System.Collections.Generic.IEnumerable<string>, string>)LH.Localize);
-            __builder8.AddAttribute(838, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
+            builder.CloseComponent();
+            builder.AddMarkupContent(835, "\r\n                                ");
+            builder.OpenComponent<global::Blazorise.Validation>(836);
+            builder.AddComponentParameter(837, "MessageLocalizer", (global::System.Func<string, global::System.Collections.Generic.IEnumerable<string>, string>)LH.Localize);
+            builder.AddAttribute(838, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                 __builder9.OpenComponent<global::Blazorise.Field>(839);
                 __builder9.AddAttribute(840, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder10) => {
                     __builder10.OpenComponent<global::Blazorise.FieldLabel>(841);
@@ -83,11 +83,11 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
                 __builder9.CloseComponent();
             }
             ));
-            __builder8.CloseComponent();
-            __builder8.AddMarkupContent(860, "\r\n                                ");
-            __builder8.OpenComponent<global::Blazorise.Validation>(861);
-            __builder8.AddComponentParameter(862, "MessageLocalizer", (global::System.Func<string, global::System.Collections.Generic.IEnumerable<string>, string>)LH.Localize);
-            __builder8.AddAttribute(863, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
+            builder.CloseComponent();
+            builder.AddMarkupContent(860, "\r\n                                ");
+            builder.OpenComponent<global::Blazorise.Validation>(861);
+            builder.AddComponentParameter(862, "MessageLocalizer", (global::System.Func<string, global::System.Collections.Generic.IEnumerable<string>, string>)LH.Localize);
+            builder.AddAttribute(863, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                 __builder9.OpenComponent<global::Blazorise.Field>(864);
                 __builder9.AddAttribute(865, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder10) => {
                     __builder10.OpenComponent<global::Blazorise.FieldLabel>(866);
@@ -108,11 +108,11 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
                 __builder9.CloseComponent();
             }
             ));
-            __builder8.CloseComponent();
-            __builder8.AddMarkupContent(876, "\r\n                                ");
-            __builder8.OpenComponent<global::Blazorise.Validation>(877);
-            __builder8.AddComponentParameter(878, "MessageLocalizer", (global::System.Func<string, global::System.Collections.Generic.IEnumerable<string>, string>)LH.Localize);
-            __builder8.AddAttribute(879, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
+            builder.CloseComponent();
+            builder.AddMarkupContent(876, "\r\n                                ");
+            builder.OpenComponent<global::Blazorise.Validation>(877);
+            builder.AddComponentParameter(878, "MessageLocalizer", (global::System.Func<string, global::System.Collections.Generic.IEnumerable<string>, string>)LH.Localize);
+            builder.AddAttribute(879, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                 __builder9.OpenComponent<global::Blazorise.Field>(880);
                 __builder9.AddAttribute(881, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder10) => {
                     __builder10.OpenComponent<global::Blazorise.FieldLabel>(882);
@@ -133,11 +133,11 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
                 __builder9.CloseComponent();
             }
             ));
-            __builder8.CloseComponent();
-            __builder8.AddMarkupContent(892, "\r\n                                ");
-            __builder8.OpenComponent<global::Blazorise.Validation>(893);
-            __builder8.AddComponentParameter(894, "MessageLocalizer", (global::System.Func<string, global::System.Collections.Generic.IEnumerable<string>, string>)LH.Localize);
-            __builder8.AddAttribute(895, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
+            builder.CloseComponent();
+            builder.AddMarkupContent(892, "\r\n                                ");
+            builder.OpenComponent<global::Blazorise.Validation>(893);
+            builder.AddComponentParameter(894, "MessageLocalizer", (global::System.Func<string, global::System.Collections.Generic.IEnumerable<string>, string>)LH.Localize);
+            builder.AddAttribute(895, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                 __builder9.OpenComponent<global::Blazorise.Field>(896);
                 __builder9.AddAttribute(897, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder10) => {
                     __builder10.OpenComponent<global::Blazorise.FieldLabel>(898);
@@ -155,7 +155,7 @@ namespace Ixtetor.AIManagement.Blazor.Pages.AIManagement.Workspaces
                 __builder9.CloseComponent();
             }
             ));
-            __builder8.CloseComponent();
+            builder.CloseComponent();
         }
     }
 }
